@@ -1,0 +1,11 @@
+#pragma warning disable 1591
+
+namespace MIMENIX.Droid {
+	[System.CodeDom.Compiler.GeneratedCodeAttribute ("Xamarin.Android.Build.Tasks", "13.2.0.93")]
+	public partial class Resource {
+		static Resource () {
+			Android.Runtime.ResourceIdManager.UpdateIdValues ();
+		}
+	}
+}
+#pragma warning restore 1591
