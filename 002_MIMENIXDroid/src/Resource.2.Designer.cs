@@ -3,7 +3,6 @@
 namespace MIMENIX.Droid {
 	// Aapt generated file. Do not change.
 	/// <include file="Resource.cs.xml" path="doc/member[@name='T:MIMENIX.Droid.Resource']/*" />
-	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.0.93")]
 	public partial class Resource {
 		/// <include file="Resource.cs.xml" path="doc/member[@name='T:MIMENIX.Droid.Resource.Style']/*" />
 		public partial class Style {

@@ -2,6 +2,7 @@ using Acr.UserDialogs;
 using Plugin.FirebasePushNotification;
 using MIMENIX.Services;
 using MIMENIX.Views;
+using MIMENIX.Class;
 using MIMENIX.Database;
 using System;
 using System.IO;
@@ -34,6 +35,7 @@ namespace MIMENIX
         public App()
         {
             InitializeComponent();
+            DependencyService.Register<MockDataStore>();
 
             // The loading indicator stays only while the start page is chosen and is disposed when
             // the block exits.

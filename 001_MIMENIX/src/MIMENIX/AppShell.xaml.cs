@@ -5,6 +5,8 @@ using MIMENIX.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Plugin.FirebasePushNotification;
+using MIMENIX.Class;
+using BaseApi = MIMENIX.Services.BaseApi;
 using MIMENIX.ViewModel;
 
 namespace MIMENIX

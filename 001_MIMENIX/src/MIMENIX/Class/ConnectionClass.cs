@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using MIMENIX.data;
 using System;
 using Xamarin.Essentials;
 

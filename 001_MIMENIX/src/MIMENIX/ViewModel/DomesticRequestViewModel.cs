@@ -1910,15 +1910,14 @@ namespace MIMENIX.ViewModel
         }
 
         /// <summary>
-        /// Asks the server to cancel the permit first, and marks it "Permit Cancelled" locally only
-        /// on success. The local row updated is the first of all stored permits, not a lookup by
-        /// PermitRequestID. Any exception returns false without an alert.
+        /// Asks the server to cancel the permit first, and marks its local row "Permit Cancelled"
+        /// only on success. Any exception returns false without an alert.
         /// </summary>
         public async Task<bool> CancelPermitData(string Remark, int PermitRequestID)
         {
             try
             {
-                List<PermitTypesTable> prmitData = await App.Database.GetPermitTypeAsync();
+                List<PermitTypesTable> prmitData = await App.Database.GetSinglePermitTypeAsync(PermitRequestID);
                 using (UserDialogs.Instance.Loading("Canceling permit..."))
                 {
                     if (await domesticRequestService.CancelPermit(Remark, PermitRequestID) != true)

@@ -8,7 +8,6 @@ namespace MIMENIX.ViewModel
     using MIMENIX.Services.BaseApi;
     using MIMENIX.Services.Login;
     using MIMENIX.utils;
-    using MIMENIX.View;
     using MIMENIX.ViewModels;
     using System;
     using System.Collections.Generic;

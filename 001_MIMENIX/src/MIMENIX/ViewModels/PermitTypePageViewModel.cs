@@ -7,10 +7,8 @@ using System.Windows.Input;
 using Acr.UserDialogs;
 using MIMENIX.ModelClass;
 using MIMENIX.Services.PermitService;
-using MIMENIX.View.Forms;
 using MIMENIX_Web.Model;
 using MIMENIX_Web.Models;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 namespace MIMENIX.ViewModels

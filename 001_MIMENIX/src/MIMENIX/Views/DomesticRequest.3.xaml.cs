@@ -1,9 +1,6 @@
 using MIMENIX.custom_view;
-using MIMENIX.models;
 using Rg.Plugins.Popup.Services;
-using MIMENIX.custom_viewModel;
 using Plugin.FirebasePushNotification;
-using MIMENIX.Settings;
 using Xamarin.Forms;
 
 namespace MIMENIX.Views
@@ -16,7 +13,7 @@ namespace MIMENIX.Views
         /// grid. Bindings resolve against each row's BindingContext, so items need ImagePathName,
         /// FileName and IsEnableEditing.
         /// </summary>
-        public View LoadDataTemplate()
+        public View LoadLotoImageTemplate()
         {
             // The handler gets the tapped Image as sender; its BindingContext identifies which
             // attachment to show.

@@ -3,13 +3,10 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using MIMENIX.Class;
-using MIMENIX.Controls;
-using MIMENIX.Model;
 using MIMENIX.utils;
 using MIMENIX.ViewModel;
 using MIMENIX.ViewModels;
 using Xamarin.Forms.Xaml;
-using s = Xamarin.Essentials.SecureStorage;
 
 namespace MIMENIX.Views
 {

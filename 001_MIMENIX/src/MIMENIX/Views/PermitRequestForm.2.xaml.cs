@@ -1,10 +1,8 @@
 using Acr.UserDialogs;
 using Plugin.Media;
 using MIMENIX.custom_view;
-using MIMENIX.DynamicModel;
 using MIMENIX.Models;
 using MIMENIX.utils;
-using MIMENIX.Views.FormComponents;
 using System;
 using Xamarin.Forms;
 

@@ -1,15 +1,12 @@
 using Acr.UserDialogs;
 using MIMENIX.custom_view;
-using MIMENIX.DependancyInterface;
 using MIMENIX.ViewModel;
-using Rg.Plugins.Popup.Extensions;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace MIMENIX.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DomesticRequest : Xamarin.Forms.ContentPage, IDateTimeSelected
     {
 
@@ -18,129 +15,9 @@ namespace MIMENIX.Views
         static DateTimeOffset minimumDateTime = new DateTimeOffset(DateTime.Now);
 
         static DateTimeOffset maximumDateTime = new DateTimeOffset(new DateTime(2025, 12, 31));
-        public DomesticRequest ()
-		{
-			InitializeComponent ();
-            this.BindingContext = new PermitRequestViewModel(Navigation);
-            // Two separate view models are created: the page binds to the first, while handlers
-            // here read and write permitReqVM, the second, so their state is not shared with the
-            // bindings.
-            permitReqVM = new PermitRequestViewModel(Navigation);
-
-        }
-
-        #endregion
-
-        #region Public Method
-
-        private void OnPersonPresentItemClick(object sender, EventArgs e)
-        {
-            if (permitReqVM.IsEnableEditing)
-            {
-                // On other platforms this handler changes nothing, even when editing is enabled.
-                if (Device.RuntimePlatform == Device.Android)
-                {
-                    // Adds five entries, i = 0 to 4. The last reuses "10+ ft" with the
-                    // IsPersonPresent value left from i = 3, so the list ends with two "two"
-                    // entries at "10+ ft".
-                    for (int i = 0; i <= 4; i++)
-                    {
-                        if (i == 0)
-                        {
-                            tmpclimbValue = "1 ft";
-                            permitReqVM.IsPersonPresent = "no one";
-                        }
-                        else if (i == 1)
-                        {
-                            tmpclimbValue = "4 ft";
-                            permitReqVM.IsPersonPresent = "someone";
-                        }
-                        else if (i == 2)
-                        {
-                            tmpclimbValue = "7 ft";
-                            permitReqVM.IsPersonPresent = "one";
-                        }
-                        else if (i == 3)
-                        {
-                            tmpclimbValue = "10+ ft";
-                            permitReqVM.IsPersonPresent = "two";
-                        }
-                        else
-                            tmpclimbValue = "10+ ft";
-
-                        // listPersonPresent is static on PermitRequestViewModel, so rows added
-                        // here persist across page instances until OnRemovePersons clears it.
-                        PermitRequestViewModel.listPersonPresent.Add(new ClimbPerson() { YesPerson = permitReqVM.IsPersonPresent, ClimbValue = tmpclimbValue });
-                    }
-                    // Row creation runs only after all five entries are added; the count passed is
-                    // the full list size, which includes entries left from earlier clicks.
-                    permitReqVM.CreatePersonRows(PermitRequestViewModel.listPersonPresent.Count);
-                    this.personpopulate.IsVisible = false;
-                    this.scrlView.IsVisible = true;
-                    // The prompt area is hidden and emptied only after rows are built; the scroll
-                    // view takes its place.
-                    this.personpopulate.Children?.Clear();
-                }
-            }
-        }
-        /// <summary>
-        /// Resets the person list to empty. count restarts at 1 while personCount restarts at 0.
-        /// </summary>
-        private void OnRemovePersons(object sender, EventArgs e)
-        {
-            if (permitReqVM.IsEnableEditing == true)
-            {
-                // Hide the keyboard first so no open entry is left editing a row that is about to
-                // be removed.
-                DependencyService.Get<Interfaces.IKeyboardHelper>().HideKeyboard();
-                Div_Person_Present.Children?.Clear();
-                permitReqVM.count = 1;
-                PermitRequestViewModel.listPersonPresent.Clear();
-                permitReqVM.EmployeeDetails = string.Empty;
-                permitReqVM.ClimbingValue = string.Empty;
-                permitReqVM.personCount = 0;
-                // Only Android brings back the prompt area, matching OnPersonPresentItemClick,
-                // which fills rows only on Android.
-                if (Device.RuntimePlatform == Device.Android)
-                    this.personpopulate.IsVisible = true;
-                else
-                    this.personpopulate.IsVisible = false;
-            }
-        }
-
-        /// <summary>
-        /// async void event handler: the catch shows an alert on any failure, and finally always
-        /// clears the loading flag, whether the upload succeeds or throws.
-        /// </summary>
-        private async void rOCAdded(object sender, EventArgs e)
-        {
-            try
-            {
-                await permitReqVM.GetDomesticFileUpload();
-            }
-            catch
-            {
-                await UserDialogs.Instance.AlertAsync("Oops something went wrong while opening record attachment. Please try again.", null, "OK");
-            }
-            finally
-            {
-                LoadingPopup.PopalertisBusy = false;
-            }
-        }
-
         #endregion
 
         #region Private Method
-
-        private async void SetDate(DateTime selectedDate)
-        {
-            // FlagFrom picks which field receives the date; the same picker callback serves both
-            // start and end dates.
-            if (FlagFrom)
-                FromDate.Text = selectedDate.ToString("dd MMM yyyy");
-            else
-                ToDate.Text = selectedDate.ToString("dd MMM yyyy");
-        }
 
         /// <summary>
         /// Each row has three equal star columns: name, climbing height, which handles taps, and
@@ -230,13 +107,5 @@ namespace MIMENIX.Views
             });
         }
         #endregion
-
-        /// <summary>
-        /// pagekeyType is ignored; FlagFrom alone decides the target field.
-        /// </summary>
-        public void OnDateTimeSelected(DateTime date, PageType pagekeyType)
-        {
-            SetDate(date);
-        }
     }
 }

@@ -1,14 +1,5 @@
-using MIMENIX.custom_control;
-using MIMENIX.Custom_control;
-using MIMENIX.Custom_Control;
-using MIMENIX.FastTrack;
-using MIMENIX.FormsItem;
-using MIMENIX.ModelView;
-using MIMENIX.Popup_Model;
 using MIMENIX.Services;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
-using Permission = MIMENIX.Services.Permission;
 
 namespace MIMENIX.Views
 {

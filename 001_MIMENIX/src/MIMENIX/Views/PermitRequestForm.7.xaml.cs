@@ -4,15 +4,11 @@ using System.Threading;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using MIMENIX.Model;
 using System.ComponentModel;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Newtonsoft.Json;
-using Xamarin.CommunityToolkit.Behaviors;
-using Xamarin.CommunityToolkit.Extensions;
 using MIMENIX.Services;
-using MIMENIX.Views.MIMENIXPreWorkActivityPopup;
 using MIMENIX.ViewModels;
 using MIMENIX.custom_view;
 using Acr.UserDialogs;
@@ -20,61 +16,16 @@ using Plugin.FirebasePushNotification;
 
 namespace MIMENIX.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DomesticRequest : ContentPage, IDateTimeSelected
     {
         private readonly static string jsonFileName_01 = "PermitRelatedRiskActivity.json";
         List<RelatedMIMENIX2> listModel = new List<RelatedMIMENIX2>();
         RelatedMIMENIX2 tempModel = new RelatedMIMENIX2();
-        GroupedList<MIMENIXSelectionOption> relatedPermits = new GroupedList<MIMENIXSelectionOption>();
         private bool CurrentWorkingLocationIsIndoor { get; set; } = true;
-        public List<TaskCardModel> listTaskCardRemote { get; set; }
         public CancellationTokenSource puaseRequestCancellationTokenSource = new CancellationTokenSource();
 
-        public List<JsaWork> listJsaWorkData { get; set; } = new List<JsaWork>();
-        public List<PhotoUrlOject> UploadedPhotoList { get; set; } = new List<PhotoUrlOject>();
 
-        public bool isExtended { get { return PermitRequest.PermitProgressStatus == "EXTENDED"; } }
         public int numberOfExtention { get; set; } = 0;
-
-        public DomesticRequest()
-        {
-            try
-            {
-                InitializeComponent();
-            }
-            catch (Exception ex)
-            {
-                MIMENIX.View_Models.ConstantValues.ShowMessage(ex.Message.ToString());
-            }
-        }
-
-        private void ShowHubImage(object sender, EventArgs e)
-        {
-            // The page receives the selected file info as it stands when tapped; if
-            // OnRemoveHubImage has already cleared it, null is passed.
-            var newPage = new HubReferenceImagePage(this.HubImageFileInfo);
-
-            // The push is not awaited, so the handler returns before the modal page appears and
-            // any navigation failure is not observed here.
-            Navigation.PushModalAsync(newPage);
-        }
-        private void OnRemoveHubImage(object sender, EventArgs e)
-        {
-            // Guards repeated taps: after the first removal the field is null and later taps do
-            // nothing.
-            if (this.HubImageFileInfo == null) return;
-
-            // Nothing is deleted here; the message tells the user the removal only takes effect on
-            // the next save or submit.
-            this.HubTableModelObj.ShowDeleteImageLastMessage = "It will be removed when you click SAVE/SUBMIT button.";
-            // Hide the delete icon on the file being removed before the reference to it is
-            // dropped.
-            this.HubImageFileInfo.ShowRemoveBtn = false;
-            // Clearing the field marks the image for removal and makes later taps on the delete
-            // icon no-ops.
-            this.HubImageFileInfo = null;
-        }
 
         /// <summary>
         /// Builds each row of the image list with three columns in a 2.5 : 5 : 2.5 ratio, so the
@@ -170,26 +121,6 @@ namespace MIMENIX.Views
                     Content = grid
                 };
             });
-        }
-
-        /// <summary>
-        /// Splits the workers into consecutive lists of at most size items, produced lazily as
-        /// enumerated. For example, 7 workers with size 3 give lists of 3, 3 and 1. An empty source
-        /// yields nothing. The size must be positive, since zero would never advance i and a
-        /// negative value would never end the loop.
-        /// </summary>
-        private IEnumerable<List<Worker>> Batch(List<Worker> source, int size)
-        {
-            for (int i = 0; i < source.Count; i += size)
-            {
-                List<Worker> l = new List<Worker>();
-
-                for (int j = i; j < source.Count && j < i + size; j++)
-
-                    l.Add(source[j]);
-
-                yield return l;
-            }
         }
     }
     public class RelatedMIMENIX2

@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using Plugin.Connectivity;
-using MIMENIX.Macros;
 using MIMENIX.Services;
 using MIMENIX.ViewModel;
 using Rg.Plugins.Popup.Services;
@@ -12,7 +11,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using MIMENIX.Interface;
 using MIMENIX.ModelClass;
 using Newtonsoft.Json;
 using System.Net.Http;
@@ -65,6 +63,15 @@ namespace MIMENIX.Views
             GetPermitDetailsData(permit.CreatedByUser);
 
             InitializeComponent();
+            // Each list on the page takes its row layout from the builders in the other pieces.
+            BindableLayout.SetItemTemplate(TBTPhotoList, new DataTemplate(LoadImageItemTemplate));
+            BindableLayout.SetItemTemplate(MaterialPhotoList, MaterialImageTemplate());
+            BindableLayout.SetItemTemplate(HUBPhotoList, CreateHubImageTemplate());
+            BindableLayout.SetItemTemplate(LOTOPhotoList, new DataTemplate(LoadLotoImageTemplate));
+            BindableLayout.SetItemTemplate(PersonPresentList, CreatePersonPresentItemTemplate());
+            BindableLayout.SetItemTemplate(ContractorList, LoadDataTemplate());
+            BindableLayout.SetItemTemplate(HubLockEmployeeList, CreateEmployeeDescriptionTemplate());
+            BindableLayout.SetItemTemplate(IsolationEquipmentList, new DataTemplate(LoadEquipmentTemplate));
         }
 
         /// <summary>
@@ -653,7 +660,7 @@ namespace MIMENIX.Views
                                 // A permit already in "Work Completed" state keeps its status, and
                                 // the work-done section is not shown again; the row is still
                                 // written back either way.
-                                if (!value.State.Equals("Work Completed"))
+                                if (!value.Status.Equals("Work Completed"))
                                 {
                                     value.Status = "TBT Completed, Work Started";
                                     _vm.IsWorkDoneDataVisiable = true;

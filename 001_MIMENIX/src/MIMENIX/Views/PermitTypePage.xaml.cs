@@ -9,7 +9,6 @@ using MIMENIX.Class;
 using MIMENIX.utils;
 
 namespace MIMENIX.Views {
-    [XamlFilePath("Views\\PermitTypePage.xaml")]
     public partial class PermitTypePage : ContentPage {
         /// <summary>
         /// The XAML also declares a PermitTypePageViewModel as BindingContext; the constructor

@@ -2,11 +2,7 @@ using System;
 using Xamarin.Forms;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms.Xaml;
-using Xamarin.CommunityToolkit;
-using Xamarin.CommunityToolkit.UI.Views;
-using Xamarin.CommunityToolkit.Extensions;
 using Acr.UserDialogs;
-using MIMENIX.data;
 using MIMENIX.Class;
 
 namespace MIMENIX.custom_view

@@ -1,4 +1,5 @@
 using Acr.UserDialogs;
+using MIMENIX;
 using MIMENIX.ModelClass;
 using MIMENIX.Services.PermitService;
 using MIMENIX.utils;

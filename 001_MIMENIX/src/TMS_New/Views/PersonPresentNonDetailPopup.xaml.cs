@@ -5,8 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Pages;
 using MIMENIX_Web.Model;
-using ServiceLib;
-using Rg.Plugins.Popup.Extensions;
 using Acr.UserDialogs;
 using System.ComponentModel;
 using MIMENIX.utils;

@@ -4,8 +4,6 @@ using System.Net.Http.Headers;
 using Acr.UserDialogs;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using MIMENIX.CommonClass;
-using MIMENIX.DomesticRequest.ModelClass;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Plugin.Connectivity;
@@ -84,6 +82,29 @@ namespace MIMENIX.Services.BaseApi
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             client.BaseAddress = new Uri(new Uri(baseURI), controller);
             return client;
+        }
+
+        /// <summary>
+        /// Reads a JSON reply the way DomesticRequestServices does: only reason phrase "OK" counts,
+        /// and any other reply or failure gives the default value (null).
+        /// </summary>
+        protected async System.Threading.Tasks.Task<T> GetJsonAsync<T>(HttpClient client)
+        {
+            using (client)
+            {
+                try
+                {
+                    HttpResponseMessage result = await client.GetAsync(client.BaseAddress).ConfigureAwait(false);
+                    if (result.ReasonPhrase.Equals("OK"))
+                    {
+                        return JsonConvert.DeserializeObject<T>(await result.Content.ReadAsStringAsync());
+                    }
+                }
+                catch (Exception)
+                {
+                }
+                return default(T);
+            }
         }
     }
 }
