@@ -29,17 +29,24 @@ namespace Xamarin.Essentials
         static JObject Load() =>
             File.Exists(FilePath) ? JObject.Parse(File.ReadAllText(FilePath)) : new JObject();
 
+        // The app reads and writes preferences from several threads, as the phone's store allows.
+        static readonly object Gate = new object();
+
         static T Read<T>(string key, T defaultValue)
         {
-            JToken value = Load()[key];
+            JToken value;
+            lock (Gate) value = Load()[key];
             return value == null ? defaultValue : value.ToObject<T>();
         }
 
         static void Write(string key, JToken value)
         {
-            JObject all = Load();
-            all[key] = value;
-            File.WriteAllText(FilePath, all.ToString());
+            lock (Gate)
+            {
+                JObject all = Load();
+                all[key] = value;
+                File.WriteAllText(FilePath, all.ToString());
+            }
         }
     }
 

@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MIMENIX.Views;
+using MIMENIX.ViewModels;
+using TMS_New.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace MIMENIX.Tests
+{
+    public class PermitTests : AppTest
+    {
+        [Fact]
+        public async Task MyTaskListsTheDownloadedPermitsAndOffersTheUpdate()
+        {
+            await SignIn();
+            var vm = (PermitTypePageViewModel)Shown.BindingContext;
+            Assert.Equal(new[] { 5001, 5002, 5003 }, vm.PermitTypesLogs.Select(p => p.RequestID).OrderBy(id => id));
+            Assert.Contains(vm.PermitTypesLogs, p => p.Status == "TBT Completed, Work Started" && p.PermitNo != null && p.PermitApprover != null);
+            await UntilPrinted("[Alert] FENRARIO eMIMENIX Update: Latest version of the App is available");
+        }
+
+        [Fact]
+        public async Task APermitOpensEditableForItsCreatorWithTheCreatorPresentElseReadOnly()
+        {
+            await SignIn();
+            DomesticRequest page = await OpenPermit(5001);
+            Assert.True(Vm(page).IsEnableEditing);
+            Assert.True(Vm(page).IsTBtDataVisiable);
+            await Until(() => MIMENIX.App.Database.GetSinglePersonPresentTypeAsync(5001).Result.Single().EmployeeDetails == "Ravi Kumar (E1001)", "creator seeded as present");
+
+            var permit = (await MIMENIX.App.Database.GetSinglePermitTypeAsync(5002))[0];
+            permit.Status = "Send For Review";
+            await MIMENIX.App.Database.UpdatePermitTypeAsync(permit);
+            await page.Navigation.PopAsync();
+            await Until(() => ((PermitTypePageViewModel)Shown.BindingContext).PermitTypesLogs.Any(p => p.Status == "Send For Review"), "My Task reloaded");
+            page = await OpenPermit(5002);
+            Assert.False(Vm(page).IsEnableEditing);
+            Assert.False(Vm(page).IsSubmitVisiable);
+        }
+
+        [Fact]
+        public async Task ToolboxTalkEntriesAreRecordedThenSavedAndSubmitted()
+        {
+            await SignIn();
+            DomesticRequest page = await OpenPermit(5001);
+            var vm = Vm(page);
+            Box(page, "Housekeeping").IsChecked = true;
+            page.FindByName<Editor>("tbt_comment").Text = "Wind below limit";
+
+            TakePhoto(page, "TBTPhotoList");
+            await Until(() => vm.TBTPhotosTypeModel.Count == 1, "TBT photo");
+            Tap(All<Image>(Row(page, "TBTPhotoList", 0)).First());
+            Assert.Equal("TBT Photo", (await Popup<ImagePopup>()).FindByName<Label>("SelectedPhotoType").Text);
+            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
+            Tap(All<Image>(Row(page, "TBTPhotoList", 0)).Last());
+            await Until(() => vm.TBTPhotosTypeModel.Count == 0, "TBT photo removed");
+            TakePhoto(page, "TBTPhotoList");
+            await Until(() => vm.TBTPhotosTypeModel.Count == 1, "TBT photo again");
+
+            Click(page, "Add Staff");
+            var staff = await Popup<PersonPresentDetailPopup>();
+            staff.FindByName<Entry>("searchBar").Text = "anita";
+            var results = staff.FindByName<ListView>("countryListView");
+            await Until(() => results.ItemsSource is List<string> found && found.Count == 1, "directory search");
+            results.NotifyRowTapped(0, null);
+            staff.FindByName<RadioButton>("radioYes").IsChecked = true;
+            staff.FindByName<Button>("buttonSave").SendClicked();
+            await Until(() => vm.PersonPresentTypeModel.Any(p => p.EmployeeDetails == "Anita Sharma (E1002)"), "staff added");
+
+            Click(page, "Add Contractor");
+            var contractor = await Popup<PersonPresentNonDetailPopup>();
+            contractor.FindByName<Entry>("NonFenrarioEmployeeName").Text = "Karan Mehta";
+            contractor.FindByName<Entry>("NonFenrarioEmployeeID").Text = "123412341234";
+            contractor.FindByName<Entry>("NonFenrarioAgencyName").Text = "Windcare";
+            contractor.FindByName<RadioButton>("radioNo").IsChecked = true;
+            Click(contractor, "Save");
+            await Until(() => vm.PersonPresentNonFenrarioTypeModel.Count == 1, "contractor added");
+
+            Box(page, "Yes").IsChecked = true;
+            Assert.True(vm.HubVisible);
+            Click(page, "Add Hub Lock Employee");
+            var hub = await Popup<HubLockDetailPopup>();
+            hub.FindByName<Entry>("HubEmployeName").Text = "Anita Sharma (E1002)";
+            hub.FindByName<Entry>("HubEmployeDescription").Text = "Rotor lock";
+            Click(hub, "Save");
+            await Until(() => vm.HUBLockEmployeeTypeModel.Count == 1, "hub lock employee");
+            TakePhoto(page, "HUBPhotoList");
+
+            Box(page, "Isolation required").IsChecked = true;
+            Assert.True(vm.IsolationVisible);
+            Click(page, "Add Isolation");
+            var isolation = await Popup<IsolationDetailPopup>();
+            isolation.FindByName<Entry>("EquipmentName").Text = "Main breaker";
+            isolation.FindByName<Entry>("IsolationDescription").Text = "Locked out";
+            isolation.FindByName<Entry>("fromPlace").Text = "Ravi Kumar";
+            Click(isolation, "Save");
+            await Until(() => vm.IsolationTypeModel.Count == 1, "isolation");
+            TakePhoto(page, "LOTOPhotoList");
+            await Until(() => vm.HUBPhotosModelTypeModel.Count == 1 && vm.LOTOPhotosModelTypeModel.Count == 1, "HUB and LOTO photos");
+
+            Click(page, "TBT Save");
+            await UntilPrinted("[Toast] TBT Done status save on local database");
+            Click(page, "TBT Submit");
+            await UntilPrinted("[Alert] Submitted: Data Submitted Successfully");
+            await Until(() => Status(5001).Result == "TBT Completed, Work Started", "status after TBT submit");
+            Assert.True(Printed("POST /Services/PTWBE/api/RequestModels/uploadImage 200"));
+            var tbt = (await MIMENIX.App.Database.GetSingleTBTTypeAsync(5001)).Single();
+            Assert.True(tbt.hk && tbt.HUBLock);
+            Assert.Equal("Wind below limit", tbt.OtherIssue);
+        }
+    }
+}
