@@ -229,6 +229,7 @@ public static class Backend
             if (await Body(c.Request) is not JsonArray rows || rows.Any(r => r is not JsonObject))
                 return Bad("A list of screen-time rows is required");
             lock (gate) engagement.AddRange(rows.Select(r => r.DeepClone().AsObject()));
+            Console.WriteLine("screen-time rows: " + string.Join(", ", rows.Select(r => (string)r["ScreenName"])));
             return Ok();
         });
 

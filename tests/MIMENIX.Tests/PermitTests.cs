@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using MIMENIX.Views;
 using MIMENIX.ViewModels;
+using Rg.Plugins.Popup.Services;
 using TMS_New.Views;
 using Xamarin.Forms;
 using Xunit;
@@ -109,6 +110,85 @@ namespace MIMENIX.Tests
             var tbt = (await MIMENIX.App.Database.GetSingleTBTTypeAsync(5001)).Single();
             Assert.True(tbt.hk && tbt.HUBLock);
             Assert.Equal("Wind below limit", tbt.OtherIssue);
+        }
+    
+        [Fact]
+        public async Task WorkDoneIsRecordedThenSavedAndSubmitted()
+        {
+            await SignIn();
+            DomesticRequest page = await OpenPermit(5002);
+            var vm = Vm(page);
+            await Until(() => vm.IsWorkDoneDataVisiable && vm.HubVisible && vm.TBTWinchYes && Box(page, "Housekeeping").IsChecked, "work-done section");
+            page.FindByName<Entry>("dwd_permit_name").Text = "Ravi Kumar (E1001)";
+            page.FindByName<Entry>("dwd_sap_number").Text = "45000123";
+            await PickTime(page, "Work_WTG_Stop_Date", 9);
+            await PickTime(page, "Work_WTG_Start_Date", 17);
+            page.FindByName<Editor>("dwd_comment_two").Text = "Replaced yaw motor";
+            Box(page, "Work satisfactorily completed").IsChecked = true;
+            TakePhoto(page, "MaterialPhotoList");
+            await Until(() => vm.MaterialPhotosTypeModel.Count == 1, "material lifting photo");
+
+            Click(page, "Work Done Save");
+            await UntilPrinted("[Toast] Work Done status save on local database");
+            Click(page, "Work Done Submit");
+            await UntilPrinted("[Alert] Submitted: Data Submitted Successfully");
+            await Until(() => Status(5002).Result == "Work Completed" && vm.IsSubmitVisiable, "status after work-done submit");
+            var work = (await MIMENIX.App.Database.GetSingleDetailsWorkDoneTypeAsync(5002)).Single();
+            Assert.Equal("45000123", work.SAPOrderNo);
+            Assert.True(work.WorkSatCompleted);
+            Assert.EndsWith("09:00:00", work.WTGStopTime);
+        }
+
+        [Fact]
+        public async Task FinalSubmitSendsThePermitForReview()
+        {
+            await SignIn();
+            DomesticRequest page = await OpenPermit(5003);
+            await Until(() => Vm(page).IsSubmitVisiable, "submit offered");
+            Click(page, "Submit Permit");
+            var submit = await Popup<PermitSubmitPopupPage>();
+            submit.FindByName<Entry>("NextVisitMessage").Text = "Fan to be checked next visit";
+            Click(submit, "Submit");
+            await Until(() => Status(5003).Result == "Send For Review", "status after final submit");
+            await Until(() => Shown is PermitTypePage && PopupNavigation.Instance.PopupStack.Count == 0, "back on My Task");
+        }
+
+        [Fact]
+        public async Task CancelNeedsARemarkThenCancelsOnTheServerAndLocally()
+        {
+            await SignIn();
+            DomesticRequest page = await OpenPermit(5001);
+            Click(page, "Cancel Permit");
+            var cancel = await Popup<CancelPermit>();
+            Click(cancel, "Submit");
+            await UntilPrinted("[Alert] Cancel Remark: Cancel remark is required");
+            Assert.False(Printed("api/RequestModels/Cancel/"));
+            cancel.FindByName<Entry>("CancelPermitMessage").Text = "Wind too strong";
+            Click(cancel, "Submit");
+            await Until(() => Status(5001).Result == "Permit Cancelled", "cancelled locally");
+            Assert.True(Printed("POST /Services/PTWBE/api/RequestModels/Cancel/5001/Wind%20too%20strong 200"));
+            await Until(() => Shown is PermitTypePage, "back on My Task");
+        }
+
+        [Fact]
+        public async Task PermitHistoryListsTheLastThreeClosedPermits()
+        {
+            AppShell shell = await SignIn();
+            await shell.GoToAsync("//Permit History");
+            var vm = (PermitTypePageViewModel)Shown.BindingContext;
+            Assert.IsType<PermitHistoryPage>(Shown);
+            await Until(() => vm.PermitHistoryLogs.Count == 3, "history");
+            Assert.Equal(new[] { 4002, 4003, 4004 }, vm.PermitHistoryLogs.Select(p => p.RequestID).OrderBy(id => id));
+        }
+
+        async Task PickTime(Page page, string field, int hour)
+        {
+            Tap(page.FindByName<Label>(field));
+            await Until(() => Shown is custom_view.CustomStartDateTimeDialog || Shown is custom_view.CustomStopDateTimeDialog, "date-time dialog");
+            Page dialog = Shown;
+            Find<TimePicker>(dialog, t => true).Time = new System.TimeSpan(hour, 0, 0);
+            Click(dialog, "OK");
+            await Until(() => Shown == page, "dialog closed");
         }
     }
 }

@@ -21,6 +21,19 @@ namespace MIMENIX.Tests
         }
 
         [Fact]
+        public void ThePasswordCanBeShownAndHiddenAgain()
+        {
+            App = Platform.Start();
+            var login = (LoginPage)App.MainPage;
+            Tap(login.FindByName<Image>("ShowPassword"));
+            Assert.False(login.FindByName<Entry>("Password").IsPassword);
+            Assert.True(login.FindByName<Image>("HidePassword").IsVisible);
+            Tap(login.FindByName<Image>("HidePassword"));
+            Assert.True(login.FindByName<Entry>("Password").IsPassword);
+            Assert.True(login.FindByName<Image>("ShowPassword").IsVisible);
+        }
+
+        [Fact]
         public async Task SignInSavesTheSessionAndShowsTheUserInTheShell()
         {
             AppShell shell = await SignIn();
