@@ -45,6 +45,9 @@ namespace MIMENIX.Tests
 
         public async Task DisposeAsync()
         {
+            // Popups are one stack for the whole process, as on the phone.
+            while (PopupNavigation.Instance.PopupStack.Count > 0)
+                await PopupNavigation.Instance.PopAsync();
             await Backend.StopAsync();
             await Backend.DisposeAsync();
         }
@@ -123,6 +126,17 @@ namespace MIMENIX.Tests
         }
 
         protected static View Row(Page page, string list, int index) => page.FindByName<StackLayout>(list).Children[index];
+
+        /// <summary>Sets a WTG time through its date-time dialog.</summary>
+        protected async Task PickTime(Page page, string field, int hour)
+        {
+            Tap(page.FindByName<Label>(field));
+            await Until(() => Shown is custom_view.CustomStartDateTimeDialog || Shown is custom_view.CustomStopDateTimeDialog, "date-time dialog");
+            Page dialog = Shown;
+            Find<TimePicker>(dialog, t => true).Time = new System.TimeSpan(hour, 0, 0);
+            Click(dialog, "OK");
+            await Until(() => Shown == page, "dialog closed");
+        }
 
         protected static T Find<T>(Element root, Func<T, bool> match) where T : Element
         {

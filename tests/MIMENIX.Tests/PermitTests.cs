@@ -157,7 +157,7 @@ namespace MIMENIX.Tests
         public async Task CancelNeedsARemarkThenCancelsOnTheServerAndLocally()
         {
             await SignIn();
-            DomesticRequest page = await OpenPermit(5001);
+            DomesticRequest page = await OpenPermit(5002);
             Click(page, "Cancel Permit");
             var cancel = await Popup<CancelPermit>();
             Click(cancel, "Submit");
@@ -165,8 +165,8 @@ namespace MIMENIX.Tests
             Assert.False(Printed("api/RequestModels/Cancel/"));
             cancel.FindByName<Entry>("CancelPermitMessage").Text = "Wind too strong";
             Click(cancel, "Submit");
-            await Until(() => Status(5001).Result == "Permit Cancelled", "cancelled locally");
-            Assert.True(Printed("POST /Services/PTWBE/api/RequestModels/Cancel/5001/Wind%20too%20strong 200"));
+            await Until(() => Status(5002).Result == "Permit Cancelled", "cancelled locally");
+            Assert.True(Printed("POST /Services/PTWBE/api/RequestModels/Cancel/5002/Wind%20too%20strong 200"));
             await Until(() => Shown is PermitTypePage, "back on My Task");
         }
 
@@ -179,16 +179,6 @@ namespace MIMENIX.Tests
             Assert.IsType<PermitHistoryPage>(Shown);
             await Until(() => vm.PermitHistoryLogs.Count == 3, "history");
             Assert.Equal(new[] { 4002, 4003, 4004 }, vm.PermitHistoryLogs.Select(p => p.RequestID).OrderBy(id => id));
-        }
-
-        async Task PickTime(Page page, string field, int hour)
-        {
-            Tap(page.FindByName<Label>(field));
-            await Until(() => Shown is custom_view.CustomStartDateTimeDialog || Shown is custom_view.CustomStopDateTimeDialog, "date-time dialog");
-            Page dialog = Shown;
-            Find<TimePicker>(dialog, t => true).Time = new System.TimeSpan(hour, 0, 0);
-            Click(dialog, "OK");
-            await Until(() => Shown == page, "dialog closed");
         }
     }
 }
