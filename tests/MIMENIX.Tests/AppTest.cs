@@ -127,6 +127,18 @@ namespace MIMENIX.Tests
 
         protected static View Row(Page page, string list, int index) => page.FindByName<StackLayout>(list).Children[index];
 
+        /// <summary>Opens the staff popup, searches the directory and picks the one person found.</summary>
+        protected static async Task<TMS_New.Views.PersonPresentDetailPopup> ChooseStaff(Page page, string search)
+        {
+            Click(page, "Add Staff");
+            var staff = await Popup<TMS_New.Views.PersonPresentDetailPopup>();
+            staff.FindByName<Entry>("searchBar").Text = search;
+            var results = staff.FindByName<ListView>("countryListView");
+            await Until(() => results.ItemsSource is List<string> found && found.Count == 1, "directory search");
+            results.NotifyRowTapped(0, null);
+            return staff;
+        }
+
         /// <summary>Sets a WTG time through its date-time dialog.</summary>
         protected async Task PickTime(Page page, string field, int hour)
         {

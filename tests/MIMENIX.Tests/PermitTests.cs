@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using MIMENIX.Views;
@@ -60,12 +59,7 @@ namespace MIMENIX.Tests
             TakePhoto(page, "TBTPhotoList");
             await Until(() => vm.TBTPhotosTypeModel.Count == 1, "TBT photo again");
 
-            Click(page, "Add Staff");
-            var staff = await Popup<PersonPresentDetailPopup>();
-            staff.FindByName<Entry>("searchBar").Text = "anita";
-            var results = staff.FindByName<ListView>("countryListView");
-            await Until(() => results.ItemsSource is List<string> found && found.Count == 1, "directory search");
-            results.NotifyRowTapped(0, null);
+            var staff = await ChooseStaff(page, "anita");
             staff.FindByName<RadioButton>("radioYes").IsChecked = true;
             staff.FindByName<Button>("buttonSave").SendClicked();
             await Until(() => vm.PersonPresentTypeModel.Any(p => p.EmployeeDetails == "Anita Sharma (E1002)"), "staff added");

@@ -141,12 +141,7 @@ namespace MIMENIX.Tests
         {
             await SignIn();
             DomesticRequest page = await OpenPermit(5002);
-            Click(page, "Add Staff");
-            var staff = await Popup<PersonPresentDetailPopup>();
-            staff.FindByName<Entry>("searchBar").Text = "ravi";
-            var results = staff.FindByName<ListView>("countryListView");
-            await Until(() => results.ItemsSource is System.Collections.Generic.List<string> found && found.Count == 1, "directory search");
-            results.NotifyRowTapped(0, null);
+            var staff = await ChooseStaff(page, "ravi");
             staff.FindByName<RadioButton>("radioNo").IsChecked = true;
             staff.FindByName<Button>("buttonSave").SendClicked();
             await UntilPrinted("[Alert] Alert: User already added in list");
