@@ -79,7 +79,8 @@ namespace Plugin.Media
             Directory.CreateDirectory(folder);
             string path = Path.Combine(folder, SafeName(options.Name));
             File.WriteAllBytes(path, BlankPng);
-            return Task.FromResult(new MediaFile(path, path));
+            // As on the phone, AlbumPath is set only when the photo is also saved to the album.
+            return Task.FromResult(new MediaFile(path, options.SaveToAlbum ? path : null));
         }
 
         // The app's names hold '/', ':' and spaces (DateTime.Now.ToString() + "_DemoName.jpg").

@@ -102,7 +102,7 @@ namespace MIMENIX.Tests
             await Until(() => Status(5001).Result == "TBT Completed, Work Started", "status after TBT submit");
             Assert.True(Printed("POST /Services/PTWBE/api/RequestModels/uploadImage 200"));
             var tbt = (await MIMENIX.App.Database.GetSingleTBTTypeAsync(5001)).Single();
-            Assert.True(tbt.hk && tbt.HUBLock);
+            Assert.True(tbt.hk && tbt.HUBLock && !tbt.IsolationNotRequired);
             Assert.Equal("Wind below limit", tbt.OtherIssue);
         }
     
@@ -157,10 +157,10 @@ namespace MIMENIX.Tests
             Click(cancel, "Submit");
             await UntilPrinted("[Alert] Cancel Remark: Cancel remark is required");
             Assert.False(Printed("api/RequestModels/Cancel/"));
-            cancel.FindByName<Entry>("CancelPermitMessage").Text = "Wind too strong";
+            cancel.FindByName<Entry>("CancelPermitMessage").Text = "Wind too strong?";
             Click(cancel, "Submit");
             await Until(() => Status(5002).Result == "Permit Cancelled", "cancelled locally");
-            Assert.True(Printed("POST /Services/PTWBE/api/RequestModels/Cancel/5002/Wind%20too%20strong 200"));
+            Assert.True(Printed("POST /Services/PTWBE/api/RequestModels/Cancel/5002/Wind%20too%20strong%3F 200"));
             await Until(() => Shown is PermitTypePage, "back on My Task");
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using FormsHost;
@@ -23,12 +24,19 @@ namespace MIMENIX.Tests
             var login = (LoginPage)App.MainPage;
             Click(login, "Login");
             await UntilPrinted("[Alert] Validation: Domain ID is required");
-            login.FindByName<Entry>("User_ID").Text = "ravi.kumar";
+            login.FindByName<Entry>("User_ID").Text = " ravi.kumar ";
+            Assert.Equal("ravi.kumar", login.FindByName<Entry>("User_ID").Text);
             Click(login, "Login");
             await UntilPrinted("[Alert] Validation: Password is required");
             login.FindByName<Entry>("Password").Text = "Ravi@124";
             Click(login, "Login");
             await UntilPrinted("[Alert] Login Failed: Invalid Domain ID and Password");
+            // A profile without an e-mail address fails the sign-in, with a message.
+            login.FindByName<Entry>("User_ID").Text = "maryann.dsouza";
+            login.FindByName<Entry>("Password").Text = "Mary@123";
+            Click(login, "Login");
+            await UntilPrinted("[Alert] Login Failed: Object reference");
+            login.FindByName<Entry>("User_ID").Text = "ravi.kumar";
             Environment.SetEnvironmentVariable("MIMENIX_OFFLINE", "1");
             login.FindByName<Entry>("Password").Text = "Ravi@123";
             Click(login, "Login");
@@ -66,6 +74,9 @@ namespace MIMENIX.Tests
             await SignIn();
             DomesticRequest page = await OpenPermit(5002);
             await Until(() => Vm(page).IsWorkDoneDataVisiable && Box(page, "Housekeeping").IsChecked, "work-done section");
+            // A phone that puts the month first still reads the day-first times.
+            CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = CultureInfo.GetCultureInfo("en-US");
+            Vm(page).StopTime = Vm(page).StartTime = new DateTime(2026, 12, 13, 12, 0, 0);
             page.FindByName<Entry>("dwd_sap_number").Text = "4500012";
             Click(page, "Work Done Save");
             await UntilPrinted("[Alert] Work Done: SAP order number is required and must be 8 digit number");
@@ -87,6 +98,12 @@ namespace MIMENIX.Tests
             DomesticRequest page = await OpenPermit(5003);
             var vm = Vm(page);
             await Until(() => vm.IsSubmitVisiable && vm.LOTOPhotosModelTypeModel.Count == 1, "permit loaded");
+            var workDone = (await MIMENIX.App.Database.GetSingleDetailsWorkDoneTypeAsync(5003))[0];
+            var blank = new MIMENIX_Web.Models.WorkDoneModel { WorkDoneIndexing = workDone.WorkDoneIndexing, RequestID = 5003 };
+            await MIMENIX.App.Database.UpdateDetailsWorkDoneTypeAsync(blank);
+            Click(page, "Submit Permit");
+            await UntilPrinted("[Alert] Work Done: All details of work done fields are requried");
+            await MIMENIX.App.Database.UpdateDetailsWorkDoneTypeAsync(workDone);
             Tap(All<Image>(Row(page, "ContractorList", 0)).Single());
             await Until(() => vm.PersonPresentNonFenrarioTypeModel.Count == 0, "contractor removed");
             Click(page, "Submit Permit");
@@ -147,6 +164,12 @@ namespace MIMENIX.Tests
             await UntilPrinted("[Alert] Alert: User already added in list");
             Assert.Same(staff, PopupNavigation.Instance.PopupStack.Last());
             Assert.Equal(2, (await MIMENIX.App.Database.GetSinglePersonPresentTypeAsync(5002)).Count);
+            // The directory gives a hyphenated name as the part before its "-": no "(EmpNo)".
+            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
+            staff = await ChooseStaff(page, "mary");
+            staff.FindByName<RadioButton>("radioNo").IsChecked = true;
+            staff.FindByName<Button>("buttonSave").SendClicked();
+            await Until(() => MIMENIX.App.Database.GetSinglePersonPresentTypeAsync(5002).Result.Any(p => p.EmployeeDetails == "Mary"), "staff added");
         }
 
         [Fact]
@@ -160,7 +183,7 @@ namespace MIMENIX.Tests
                 vm.MaterialPhotosTypeModel.Count, vm.HUBPhotosModelTypeModel.Count });
             Assert.Equal("4500012345", vm.WorkDoneTypeModel.SAPOrderNo);
             Assert.Equal(new DateTime(2026, 12, 12, 10, 5, 0), vm.StartTime);
-            Assert.True(vm.WorkSatCompleted && vm.tbt_hub_Yes_Checked && vm.IsSubmitVisiable);
+            Assert.True(vm.WorkSatCompleted && vm.tbt_hub_Yes_Checked && vm.tbt_isolation_Yes_Checked && vm.IsSubmitVisiable);
             Assert.True(vm.TBTPhotosTypeModel[0].SyncedStatus);
             Assert.Equal(Services.BaseApi.GetBaseApi.imgURL + vm.TBTPhotosTypeModel[0].FileName, vm.TBTPhotosTypeModel[0].ImagePathName);
         }

@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using FormsHost;
 using MIMENIX.custom_view;
+using MIMENIX.utils;
 using MIMENIX.Views;
 using MIMENIX.ViewModels;
 using TMS_New.Views;
@@ -74,13 +75,29 @@ namespace MIMENIX.Tests
             await Until(() => MIMENIX.App.Database.getAllUserScreenEngagement("My Task List").Result
                 .Any(row => row.EndDateTime != row.StartDateTime), "My Task visit closed");
 
-            var login = (LoginPage)Shown;
-            login.FindByName<Entry>("User_ID").Text = "ravi.kumar";
-            login.FindByName<Entry>("Password").Text = "Ravi@123";
-            Click(login, "Login");
+            void SignInAgain()
+            {
+                var login = (LoginPage)Shown;
+                login.FindByName<Entry>("User_ID").Text = "ravi.kumar";
+                login.FindByName<Entry>("Password").Text = "Ravi@123";
+                Click(login, "Login");
+            }
+            // A failed upload keeps the rows.
+            UserEngagementConstent.PRD_URL = UserEngagementConstent.UAT_URL = "http://127.0.0.1:1/";
+            SignInAgain();
+            await Until(() => !Preferences.Get("User-Enagment", true) && Shown is PermitTypePage, "upload failed");
+            Assert.Contains(await MIMENIX.App.Database.getAllUserScreenEngagement("My Task List"), row => row.EndDateTime != row.StartDateTime);
+
+            Platform.PointAt(Backend.Urls.First());
+            Menu((Shell)App.MainPage, "Logout");
+            await Until(() => Shown is LoginPage, "login page");
+            SignInAgain();
             await UntilPrinted("screen-time rows: My Task List");
             await Until(() => !MIMENIX.App.Database.getAllUserScreenEngagement("My Task List").Result
                 .Any(row => row.EndDateTime != row.StartDateTime), "uploaded rows cleared");
+            // The login visit, open during the upload, is kept.
+            await Task.Delay(500);
+            Assert.NotEmpty(await MIMENIX.App.Database.getAllUserScreenEngagement("Login"));
         }
 
         [Fact]

@@ -103,7 +103,8 @@ namespace MIMENIX
             await new PermitTypePageViewModel().DownloadMasterData();
 
             // Replace the shell only after the download has finished, so the rebuilt flyout header
-            // and footer show the newly stored data.
+            // and footer show the newly stored data. The new shell takes over the token refresh.
+            CrossFirebasePushNotification.Current.OnTokenRefresh -= Current_OnTokenRefresh;
             Xamarin.Forms.Application.Current.MainPage = new AppShell();
         }
 

@@ -650,12 +650,12 @@ namespace MIMENIX.ViewModel
                     personPresentModels.Add(item);
                 }
             }
-            // Counts every stored person, both kinds together, at 50 per row, capped at 150.
-            if (person_present.Count == 1)
+            // Counts the people of this kind, at 50 per row, capped at 150.
+            if (personPresentModels.Count == 1)
             {
                 Fenrario_Height = 50; // 50 height is per row
             }
-            else if (person_present.Count == 2)
+            else if (personPresentModels.Count == 2)
             {
                 Fenrario_Height = 50 * 2;
             }
@@ -667,8 +667,7 @@ namespace MIMENIX.ViewModel
         }
 
         /// <summary>
-        /// Counterpart for people without IsFenrario. The height uses the same total count of all
-        /// stored people.
+        /// Counterpart for people without IsFenrario, with the height of their own rows.
         /// </summary>
         internal async void addPersonPresentNonDetails(PersonPresentModel person)
         {
@@ -690,11 +689,11 @@ namespace MIMENIX.ViewModel
                 }
             }
 
-            if (person_present.Count == 1)
+            if (personPresentModels.Count == 1)
             {
                 Non_Fenrario_Height = 50; // 50 height is per row
             }
-            else if (person_present.Count == 2)
+            else if (personPresentModels.Count == 2)
             {
                 Non_Fenrario_Height = 50 * 2; // 50 height is per row
             }
@@ -1358,8 +1357,8 @@ namespace MIMENIX.ViewModel
                         {
                             TBTHeldNA = true;
                         }
-                        // A null HUBLock or IsolationNotRequired counts as false, so the "No"
-                        // option is selected.
+                        // A null HUBLock or IsolationNotRequired counts as false, so hub lock
+                        // "No" and isolation required are selected.
                         if (TbtData[0].HUBLock != true)
                         {
                             tbt_hub_Yes_Checked = false;
@@ -1370,7 +1369,7 @@ namespace MIMENIX.ViewModel
                             tbt_hub_Yes_Checked = true;
                             tbt_hub_No_Checked = false;
                         }
-                        if (TbtData[0].IsolationNotRequired != true)
+                        if (TbtData[0].IsolationNotRequired == true)
                         {
                             tbt_isolation_Yes_Checked = false;
                             tbt_isolation_No_Checked = true;
@@ -1514,10 +1513,10 @@ namespace MIMENIX.ViewModel
                                 WorkSuspended = true;
                             }
                             WorkDoneTypeModel = WorkDoneData[0];
-                            // Both times are parsed with the current culture. If parsing throws,
+                            // Both times are parsed as "dd-MM-yyyy HH:mm:ss". If parsing throws,
                             // StartTime and StopTime keep their old values.
-                            DateTime stateTime = DateTime.Parse(WorkDoneTypeModel.WTGStartTime);
-                            DateTime stopTime = DateTime.Parse(WorkDoneTypeModel.WTGStopTime);
+                            DateTime stateTime = DateTime.ParseExact(WorkDoneTypeModel.WTGStartTime, "dd-MM-yyyy HH:mm:ss", CultureInfo.CurrentCulture);
+                            DateTime stopTime = DateTime.ParseExact(WorkDoneTypeModel.WTGStopTime, "dd-MM-yyyy HH:mm:ss", CultureInfo.CurrentCulture);
                             StopTime = stopTime;
                             StartTime = stateTime;
                             if (PermitData[0].Status.Equals("Work Completed") || PermitData[0].Status.Equals("TBT Completed, Work Started"))
@@ -1675,7 +1674,7 @@ namespace MIMENIX.ViewModel
                         UserDialogs.Instance.Alert("Two material lifting photo are required", "Material Lifting Photo", "OK");
                         return false;
                     }
-                    if (WorkDone.Count == 0 || WorkDone == null && WorkDone[0].PermitAcceptedBy == null && WorkDone[0].SAPOrderNo == null && WorkDone[0].WTGStopTime == null && WorkDone[0].WTGStartTime == null && WorkDone[0].DetailsOfWorkDone == null)
+                    if (WorkDone.Count == 0 || WorkDone == null || WorkDone[0].PermitAcceptedBy == null && WorkDone[0].SAPOrderNo == null && WorkDone[0].WTGStopTime == null && WorkDone[0].WTGStartTime == null && WorkDone[0].DetailsOfWorkDone == null)
                     {
                         UserDialogs.Instance.Alert("All details of work done fields are requried", "Work Done", "OK");
                         return false;
@@ -1686,7 +1685,7 @@ namespace MIMENIX.ViewModel
             catch (Exception ex)
             {
                 // Any exception while reading shows a toast and counts as failed validation.
-                UserDialogs.Instance.Toast("Error for : " + RequestId.ToString() + " is " + ex.Message, new TimeSpan(5));
+                UserDialogs.Instance.Toast("Error for : " + RequestId.ToString() + " is " + ex.Message, TimeSpan.FromSeconds(5));
             }
             return false;
         }
@@ -1903,7 +1902,7 @@ namespace MIMENIX.ViewModel
             }
             catch (Exception ex)
             {
-                UserDialogs.Instance.Toast("Error for : " + RequestId.ToString() + " is " + ex.Message, new TimeSpan(5));
+                UserDialogs.Instance.Toast("Error for : " + RequestId.ToString() + " is " + ex.Message, TimeSpan.FromSeconds(5));
 
             }
             return false;
@@ -1967,7 +1966,7 @@ namespace MIMENIX.ViewModel
             }
             catch (Exception ex)
             {
-                UserDialogs.Instance.Toast("Error for : " + RequestId.ToString() + " is " + ex.Message, new TimeSpan(5));
+                UserDialogs.Instance.Toast("Error for : " + RequestId.ToString() + " is " + ex.Message, TimeSpan.FromSeconds(5));
 
             }
         }
@@ -1998,7 +1997,7 @@ namespace MIMENIX.ViewModel
                 }
             }
             catch (Exception ex) {
-                UserDialogs.Instance.Toast("Error for : " + RequestId.ToString() + " is " + ex.Message, new TimeSpan(5));
+                UserDialogs.Instance.Toast("Error for : " + RequestId.ToString() + " is " + ex.Message, TimeSpan.FromSeconds(5));
 
             }
         }

@@ -68,14 +68,14 @@ namespace MIMENIX.ViewModel
             get => _password;
             set
             {
-                _password = value.Trim();
+                _password = value;
                 OnPropertyChanged("Password");
             }
         }
 
         #endregion
 
-        public event PropertyChangedEventHandler PropertyChanged;
+        public new event PropertyChangedEventHandler PropertyChanged { add => base.PropertyChanged += value; remove => base.PropertyChanged -= value; }
 
         IEnumerable<LoginModelClass> _loginModelClasslist;
 
@@ -198,7 +198,7 @@ namespace MIMENIX.ViewModel
                 {
                     userTokenModel = new UserTokenModel();
                     // A null token means the credentials were rejected. Any exception is caught
-                    // below and also ends in false, with no dialog.
+                    // below, shown, and also ends in false, signed out.
                     UserTokenModel Tokens = await new LoginService().GetUserToken(UserName, Password);
                     if (Tokens != null)
                     {
@@ -236,7 +236,8 @@ namespace MIMENIX.ViewModel
             }
             catch (Exception ex)
             {
-                var error = ex.Message;
+                Preferences.Set("UserLogin", false);
+                UserDialogs.Instance.Alert(ex.Message, "Login Failed", "OK");
             }
             return false;
         }
@@ -297,8 +298,7 @@ namespace MIMENIX.ViewModel
                     for (int LoopCount = 0; LoopCount < result.Result.Count; LoopCount++)
                     {
                         // Records whose start and end times are equal have zero duration and are
-                        // not uploaded. They are still removed later, because the delete pass
-                        // reads the whole table again.
+                        // not uploaded. They are kept, as only uploaded rows are deleted.
                         if (result.Result[LoopCount].StartDateTime != result.Result[LoopCount].EndDateTime)
                         {
                             userEnagmentTimeTable.Add(result.Result[LoopCount]);
@@ -330,36 +330,30 @@ namespace MIMENIX.ViewModel
 
             if (status == true)
             {
-                // Rows are cleared on success here and again below, so local records are discarded
-                // whether or not the upload succeeded. "User-Enagment" is the only place that
-                // keeps the outcome.
-                DeleteUserEnagmentTime();
+                // Only the uploaded rows are cleared, and only on success; a failed upload keeps
+                // them for the next sign-in.
+                DeleteUserEnagmentTime(userEnagmentTimes);
                 Preferences.Set("User-Enagment", true);
             }
             else
             {
                 Preferences.Set("User-Enagment", false);
             }
-            // This second delete runs on both branches. On success it finds the table already
-            // emptied, or still emptying, by the call above.
-            DeleteUserEnagmentTime();
         }
 
 
 
 
-        public async void DeleteUserEnagmentTime()
+        public async void DeleteUserEnagmentTime(List<UserEnagmentTimeTable> uploaded)
         {
-            var result = App.Database.GetUserEngamentTimeItemAsync();
-            // Reads the table once and deletes the rows from that snapshot. Rows added after this
-            // read are kept.
-            int UserCount = result.Result.Count;
+            // Deletes the uploaded rows only. Rows added or still open since the read are kept.
+            int UserCount = uploaded.Count;
             UserEnagmentTimeTable userEnagmentTimeTable = new UserEnagmentTimeTable();
             if (UserCount != 0)
             {
-                for (int Loopcount = 0; Loopcount < result.Result.Count; Loopcount++)
+                for (int Loopcount = 0; Loopcount < uploaded.Count; Loopcount++)
                 {
-                    userEnagmentTimeTable = result.Result[Loopcount];
+                    userEnagmentTimeTable = uploaded[Loopcount];
                     Console.WriteLine(" ---------- userEnagmentTimeTable : " + userEnagmentTimeTable);
                     // Each delete is started but not awaited, so the loop can finish before the
                     // rows are actually gone.

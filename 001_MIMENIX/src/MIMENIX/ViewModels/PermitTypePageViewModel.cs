@@ -544,14 +544,13 @@ namespace MIMENIX.ViewModels
 
                 string appVersion = AppInfo.Version.ToString();
                 string restVersion = AppInfo.Version.ToString();
-                // Versions are compared as doubles, so a string such as "1.2.3" cannot be parsed
-                // and drops to the catch block, and "1.10" compares as 1.1, lower than "1.9".
-                // Parsing also follows the device culture's decimal separator.
-                double appversion = double.Parse(appVersion);
-                double restversion = double.Parse(restVersion);
+                // Versions are compared part by part, so "1.2.3" is read and "1.10" is higher
+                // than "1.9".
+                Version appversion = Version.Parse(appVersion);
+                Version restversion = Version.Parse(restVersion);
                 if (Device.RuntimePlatform == "Android")
                 {
-                    if (appversion < double.Parse(updateApp.data.VersionName))
+                    if (appversion < Version.Parse(updateApp.data.VersionName))
                     {
                         UserDialogs.Instance.Alert(new AlertConfig
                         {

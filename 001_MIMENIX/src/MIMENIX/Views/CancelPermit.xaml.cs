@@ -42,7 +42,7 @@ namespace MIMENIX.Views
                 {
                    // Closes the page beneath the popup only when the cancel succeeded; the popup
                    // itself closes either way.
-                   this.Navigation.PopAsync();
+                   await this.Navigation.PopAsync();
                 }
                 await PopupNavigation.Instance.PopAsync();
             }

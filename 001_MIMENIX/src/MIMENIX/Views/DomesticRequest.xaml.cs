@@ -14,6 +14,7 @@ using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -150,8 +151,8 @@ namespace MIMENIX.Views
                 // Both times are parsed before any of the checks below run. Text that cannot be
                 // parsed throws, and the catch turns it into a toast, so no field-specific alert
                 // is shown for it.
-                DateTime stopTime = DateTime.Parse(work.WTGStopTime);
-                DateTime startTime = DateTime.Parse(work.WTGStartTime);
+                DateTime stopTime = DateTime.ParseExact(work.WTGStopTime, "dd-MM-yyyy HH:mm:ss", CultureInfo.CurrentCulture);
+                DateTime startTime = DateTime.ParseExact(work.WTGStartTime, "dd-MM-yyyy HH:mm:ss", CultureInfo.CurrentCulture);
 
                 // The local save requires an SAP order number of at least 8 characters. Only the
                 // length is checked here, not whether the characters are digits.
@@ -188,7 +189,7 @@ namespace MIMENIX.Views
 
                 // Submit is enabled only once the local save has finished without an exception.
                 _vm.IsWorkDoneSubmitEnableEditing = true;
-                UserDialogs.Instance.Toast("Work Done status save on local database", new TimeSpan(3));
+                UserDialogs.Instance.Toast("Work Done status save on local database", TimeSpan.FromSeconds(3));
 
 
 
@@ -196,7 +197,7 @@ namespace MIMENIX.Views
             }
             catch (Exception ex)
             {
-                UserDialogs.Instance.Toast("Work Done Save : " + ex.Message, new TimeSpan(3));
+                UserDialogs.Instance.Toast("Work Done Save : " + ex.Message, TimeSpan.FromSeconds(3));
             }
         }
 
@@ -291,8 +292,8 @@ namespace MIMENIX.Views
                 work.WTGStartTime = Work_WTG_Start_Date.Text;
                 work.DetailsOfWorkDone = dwd_comment_two.Text;
                 work.OtherReason = dwd_comment_one.Text;
-                DateTime stopTime = DateTime.Parse(work.WTGStopTime);
-                DateTime startTime = DateTime.Parse(work.WTGStartTime);
+                DateTime stopTime = DateTime.ParseExact(work.WTGStopTime, "dd-MM-yyyy HH:mm:ss", CultureInfo.CurrentCulture);
+                DateTime startTime = DateTime.ParseExact(work.WTGStartTime, "dd-MM-yyyy HH:mm:ss", CultureInfo.CurrentCulture);
 
                 // Submit accepts an SAP order number of 6 characters or more. This rule differs
                 // from the 8-character rule in the local save.
@@ -350,24 +351,24 @@ namespace MIMENIX.Views
                         }
                         else
                         {
-                            UserDialogs.Instance.Toast("Work Done status not updated to server due to server issue but save locally", new TimeSpan(3));
+                            UserDialogs.Instance.Toast("Work Done status not updated to server due to server issue but save locally", TimeSpan.FromSeconds(3));
                         }
 
                     }
                     else
                     {
-                        UserDialogs.Instance.Toast("Work Done status save on local database", new TimeSpan(3));
+                        UserDialogs.Instance.Toast("Work Done status save on local database", TimeSpan.FromSeconds(3));
                     }
 
                 }
                 else
                 {
-                    UserDialogs.Instance.Toast("No Internet Connection Found", new TimeSpan(3));
+                    UserDialogs.Instance.Toast("No Internet Connection Found", TimeSpan.FromSeconds(3));
                 }
             }
             catch (Exception ex)
             {
-                UserDialogs.Instance.Toast("Work Done Save : " + ex.Message, new TimeSpan(3));
+                UserDialogs.Instance.Toast("Work Done Save : " + ex.Message, TimeSpan.FromSeconds(3));
             }
         }
 
@@ -405,7 +406,7 @@ namespace MIMENIX.Views
                     DefaultCamera = CameraDevice.Rear,
                     SaveToAlbum = false,
                     Directory = "MIMENIX",
-                    Name = DateTime.Now.ToString() + "_DemoName.jpg",
+                    Name = DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + "_DemoName.jpg",
                     CompressionQuality = 20
                 };
                 // A null result means no photo was returned, for example when the user cancels the
@@ -421,12 +422,13 @@ namespace MIMENIX.Views
                 // not depend on the camera file later.
                 byte[] imageByte;
                 using (var ms = new MemoryStream())
+                using (var stream = file.GetStream())
                 {
-                    file.GetStream().CopyTo(ms);
+                    stream.CopyTo(ms);
                     imageByte = ms.ToArray();
                 }
                 tbt.RequestID = Request_ID;
-                tbt.ImagePathName = file.AlbumPath.ToString();
+                tbt.ImagePathName = file.Path;
                 // The file name pattern is DomainID_RequestID_dd_MM_yyyy_HH_mm_ss.png. Two
                 // captures within the same second produce the same name.
                 tbt.FileName = DomainID + "_" + Request_ID.ToString() + "_" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + ".png";
@@ -439,7 +441,7 @@ namespace MIMENIX.Views
             }
             catch (Exception ex)
             {
-                UserDialogs.Instance.Toast("Image Data Failed : " + ex.Message, new TimeSpan(3));
+                UserDialogs.Instance.Toast("Image Data Failed : " + ex.Message, TimeSpan.FromSeconds(3));
             }
         }
 
@@ -466,7 +468,7 @@ namespace MIMENIX.Views
                     DefaultCamera = CameraDevice.Rear,
                     SaveToAlbum = false,
                     Directory = "MIMENIX",
-                    Name = DateTime.Now.ToString() + "_DemoName.jpg",
+                    Name = DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + "_DemoName.jpg",
                     CompressionQuality = 20
                 };
                 MediaFile file = await CrossMedia.Current.TakePhotoAsync(options);
@@ -478,12 +480,13 @@ namespace MIMENIX.Views
 
                 byte[] imageByte;
                 using (var ms = new MemoryStream())
+                using (var stream = file.GetStream())
                 {
-                    file.GetStream().CopyTo(ms);
+                    stream.CopyTo(ms);
                     imageByte = ms.ToArray();
                 }
                 material.RequestID = Request_ID;
-                material.ImagePathName = file.AlbumPath.ToString();
+                material.ImagePathName = file.Path;
                 material.FileName = DomainID + "_" + Request_ID.ToString() + "_" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + ".png";
                 material.FileName = material.FileName.Replace(" ", "_").Replace("-", "_").Replace(":", "_").Replace("/", "_");
                 material.Content = imageByte;
@@ -492,7 +495,7 @@ namespace MIMENIX.Views
             }
             catch (Exception ex)
             {
-                UserDialogs.Instance.Toast("Image Data Failed : " + ex.Message, new TimeSpan(3));
+                UserDialogs.Instance.Toast("Image Data Failed : " + ex.Message, TimeSpan.FromSeconds(3));
             }
         }
 
@@ -632,7 +635,7 @@ namespace MIMENIX.Views
                     DefaultCamera = CameraDevice.Rear,
                     SaveToAlbum = false,
                     Directory = "MIMENIX",
-                    Name = DateTime.Now.ToString() + "_DemoName.jpg",
+                    Name = DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + "_DemoName.jpg",
                     CompressionQuality = 90
                 };
                 MediaFile file = await CrossMedia.Current.TakePhotoAsync(options);
@@ -644,13 +647,14 @@ namespace MIMENIX.Views
 
                 byte[] imageByte;
                 using (var ms = new MemoryStream())
+                using (var stream = file.GetStream())
                 {
-                    file.GetStream().CopyTo(ms);
+                    stream.CopyTo(ms);
                     imageByte = ms.ToArray();
                 }
 
                 hub.RequestID = Request_ID;
-                hub.ImagePathName = file.AlbumPath.ToString();
+                hub.ImagePathName = file.Path;
                 hub.FileName = DomainID + "_" + Request_ID.ToString() + "_" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + ".png";
                 // Unlike the TBT and material names, slashes are not replaced here.
                 hub.FileName = hub.FileName.Replace(" ", "_").Replace("-", "_").Replace(":", "_");
@@ -662,7 +666,7 @@ namespace MIMENIX.Views
             }
             catch (Exception ex)
             {
-                UserDialogs.Instance.Toast("Image Data Failed : " + ex.Message, new TimeSpan(3));
+                UserDialogs.Instance.Toast("Image Data Failed : " + ex.Message, TimeSpan.FromSeconds(3));
 
             }
         }
@@ -673,7 +677,7 @@ namespace MIMENIX.Views
             {
                 LOTOPhotosModel loto = new LOTOPhotosModel();
 
-                List<HUBPhotosModel> imageCount = await App.Database.GetSingleHUBPhotoTypeAsync(Request_ID);
+                List<LOTOPhotosModel> imageCount = await App.Database.GetSingleLOTOPhotoTypeAsync(Request_ID);
 
                 Material_Image_Count = imageCount.Count;
 
@@ -690,7 +694,7 @@ namespace MIMENIX.Views
                     DefaultCamera = CameraDevice.Rear,
                     SaveToAlbum = false,
                     Directory = "MIMENIX",
-                    Name = DateTime.Now.ToString() + "_DemoName.jpg",
+                    Name = DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + "_DemoName.jpg",
                     CompressionQuality = 90
                 };
                 MediaFile file = await CrossMedia.Current.TakePhotoAsync(options);
@@ -702,13 +706,14 @@ namespace MIMENIX.Views
 
                 byte[] imageByte;
                 using (var ms = new MemoryStream())
+                using (var stream = file.GetStream())
                 {
-                    file.GetStream().CopyTo(ms);
+                    stream.CopyTo(ms);
                     imageByte = ms.ToArray();
                 }
 
                 loto.RequestID = Request_ID;
-                loto.ImagePathName = file.AlbumPath.ToString();
+                loto.ImagePathName = file.Path;
                 loto.FileName = DomainID + "_" + Request_ID.ToString() + "_" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + ".png";
                 loto.FileName = loto.FileName.Replace(" ", "_").Replace("-", "_").Replace(":", "_");
                 loto.Content = imageByte;
@@ -719,7 +724,7 @@ namespace MIMENIX.Views
             }
             catch (Exception ex)
             {
-                UserDialogs.Instance.Toast("Image Data Failed : " + ex.Message, new TimeSpan(3));
+                UserDialogs.Instance.Toast("Image Data Failed : " + ex.Message, TimeSpan.FromSeconds(3));
 
             }
         }

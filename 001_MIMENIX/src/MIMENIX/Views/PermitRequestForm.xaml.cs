@@ -231,11 +231,10 @@ namespace MIMENIX.Views
                     return false;
                 }
 
-                // && binds tighter than ||, so an empty list alone fails the check; the
-                // WorkDone[0] field tests are only reached as part of the second operand and never
-                // run on an empty list.
+                // An empty list, or a stored row whose fields are all empty, fails the check; the
+                // WorkDone[0] field tests never run on an empty list.
                 if (WorkDone.Count == 0 || WorkDone == null
-                    && WorkDone[0].PermitAcceptedBy == null
+                    || WorkDone[0].PermitAcceptedBy == null
                     && WorkDone[0].SAPOrderNo == null
                     && WorkDone[0].WTGStopTime == null
                     && WorkDone[0].WTGStartTime == null
@@ -440,14 +439,14 @@ namespace MIMENIX.Views
                 _vm.tbt_isolation_Yes_Checked = false;
                 _vm.tbt_isolation_No_Checked = true;
                 _vm.IsolationVisible = false;
-                tbt.IsolationNotRequired = false;
+                tbt.IsolationNotRequired = true;
             }
             else
             {
                 _vm.tbt_isolation_Yes_Checked = true;
                 _vm.tbt_isolation_No_Checked = false;
                 _vm.IsolationVisible = true;
-                tbt.IsolationNotRequired = true;
+                tbt.IsolationNotRequired = false;
             }
         }
         /// <summary>

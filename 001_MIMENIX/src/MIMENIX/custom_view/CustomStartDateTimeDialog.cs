@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Xamarin.Forms;
 
 namespace MIMENIX.custom_view
@@ -24,9 +25,8 @@ namespace MIMENIX.custom_view
             String dat_text = arr[0];
             dateTimeSelected = DateTimeSelected;
             datePicker = new DatePicker { Format = "dd-MM-yyyy",VerticalOptions =  LayoutOptions.CenterAndExpand};
-            // DateTime.Parse uses the current culture, so the order of day and month in the date
-            // part depends on the device locale.
-            datePicker.Date = DateTime.Parse(dat_text);
+            // The date part is always day first, whatever the device locale.
+            datePicker.Date = DateTime.ParseExact(dat_text, "dd-MM-yyyy", CultureInfo.CurrentCulture);
             timePicker = new TimePicker { Format = "HH:mm",VerticalOptions=LayoutOptions.CenterAndExpand};
             String time_text = arr[1];
             String[] timeArr = time_text.Split(':');
@@ -79,9 +79,8 @@ namespace MIMENIX.custom_view
             // A DatePicker Date has a midnight time, so adding the picked TimeSpan gives the
             // combined moment.
             DateTime dateTime = datePicker.Date + timePicker.Time;
-            // The result is sent as a culture-dependent string. The receiver must parse it with
-            // the same culture.
-            dateTimeSelected.OnStartDateTimeSelected(dateTime.ToString());
+            // The result is sent as "dd-MM-yyyy HH:mm:ss", the form the receiver parses.
+            dateTimeSelected.OnStartDateTimeSelected(dateTime.ToString("dd-MM-yyyy HH:mm:ss"));
             // Assumes the page was pushed modally; the returned task is not awaited.
             Navigation.PopModalAsync();
         }

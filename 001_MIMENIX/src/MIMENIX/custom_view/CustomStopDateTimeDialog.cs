@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Xamarin.Forms;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms.Xaml;
@@ -31,9 +32,8 @@ namespace MIMENIX.custom_view
                 Format = "dd-MM-yyyy",
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };
-            // DateTime.Parse uses the current culture, so the date part must match the device's
-            // date order.
-            datePicker.Date = DateTime.Parse(splitDateTime[0]);
+            // The date part is always day first, whatever the device's date order.
+            datePicker.Date = DateTime.ParseExact(splitDateTime[0], "dd-MM-yyyy", CultureInfo.CurrentCulture);
 
 
             // Create TimePicker
@@ -79,9 +79,8 @@ namespace MIMENIX.custom_view
             // Get the selected date and time
             DateTime selectedDateTime = datePicker.Date + timePicker.Time;
 
-            // The value goes back as DateTime.ToString(), which is culture-formatted; the receiver
-            // must parse it with the same culture.
-            dateTimeSelected.OnStopDateTimeSelected(selectedDateTime.ToString());
+            // The value goes back as "dd-MM-yyyy HH:mm:ss", the form the receiver parses.
+            dateTimeSelected.OnStopDateTimeSelected(selectedDateTime.ToString("dd-MM-yyyy HH:mm:ss"));
 
             // The pop is not awaited, so the callback above always runs before the page closes.
             Navigation.PopModalAsync();

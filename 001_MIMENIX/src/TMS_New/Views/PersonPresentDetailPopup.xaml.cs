@@ -60,6 +60,7 @@ namespace TMS_New.Views
         {
             InitializeComponent();
             person = new PersonPresentModel();
+            permitService = new PermitService();
 
             BindingContext = _vm = new DomesticRequestViewModel(this);
         }
@@ -183,19 +184,17 @@ namespace TMS_New.Views
                                 // The duplicate check compares only the text between the first "("
                                 // and the next ")"; with "Name (123)" the key is "123". If there
                                 // is no "(", IndexOf gives -1, so startIndex is 0 and the key runs
-                                // up to the first ")".
+                                // up to the first ")", or to the end when no ")" follows.
                                 int startIndex = persnNumberString.IndexOf("(") + 1;
-                                // If no ")" follows, endIndex is -1 and Substring throws. Nothing
-                                // in this handler catches it, so the exception escapes the async
-                                // void method.
                                 int endIndex = persnNumberString.IndexOf(")", startIndex);
+                                if (endIndex < 0) endIndex = persnNumberString.Length;
                                 string result = persnNumberString.Substring(startIndex, endIndex - startIndex);
 
-                                // Stored entries are parsed the same way, so an older record
-                                // without parentheses can also throw here.
+                                // Stored entries are parsed the same way.
                                 string EmployeeString = personModel.EmployeeDetails;
                                 int empStartIndex = EmployeeString.IndexOf("(") + 1;
                                 int empEndIndex = EmployeeString.IndexOf(")", empStartIndex);
+                                if (empEndIndex < 0) empEndIndex = EmployeeString.Length;
                                 string empResult = EmployeeString.Substring(empStartIndex, empEndIndex - empStartIndex);
 
 

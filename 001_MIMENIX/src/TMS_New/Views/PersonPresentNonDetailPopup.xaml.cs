@@ -71,11 +71,11 @@ namespace TMS_New.Views
             isInsertData = true;
             Requestid = RequestID;
             person = new PersonPresentModel();
-            person = personPresent;
+            person = personPresent ?? person;
             InitializeComponent();
             BindingContext = _vm = new DomesticRequestViewModel(this);
 
-            if (person!=null)
+            if (personPresent != null)
             {
                 NonFenrarioEmployeeID.Text = person.EmployeeDescription.ToString();
                 NonFenrarioEmployeeName.Text = person.EmployeeDetails .ToString();

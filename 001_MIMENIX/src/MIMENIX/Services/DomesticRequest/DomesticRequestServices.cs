@@ -414,9 +414,8 @@ namespace MIMENIX.Services.DomesticRequest
         /// </summary>
         public async Task<bool> CancelPermit(string Remark,int RequestId)
         {
-            // The remark is added to the path without escaping, so characters such as '/', '?' or
-            // '#' change the URL the server receives.
-            using (var client = CreateUserClient("api/RequestModels/Cancel/"+RequestId+"/"+Remark))
+            // The remark is escaped, so characters such as '/', '?' or '#' stay in the remark.
+            using (var client = CreateUserClient("api/RequestModels/Cancel/"+RequestId+"/"+Uri.EscapeDataString(Remark)))
             {
                 try
                 {
