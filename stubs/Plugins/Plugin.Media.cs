@@ -83,7 +83,7 @@ namespace Plugin.Media
             return Task.FromResult(new MediaFile(path, options.SaveToAlbum ? path : null));
         }
 
-        // The app's names hold '/', ':' and spaces (DateTime.Now.ToString() + "_DemoName.jpg").
+        // A name may hold characters a file name can't, such as '/', ':' and spaces.
         static string SafeName(string name)
         {
             var safe = new StringBuilder();

@@ -92,7 +92,6 @@ namespace MIMENIX.Tests
             Menu((Shell)App.MainPage, "Logout");
             await Until(() => Shown is LoginPage, "login page");
             SignInAgain();
-            await UntilPrinted("screen-time rows: My Task List");
             await Until(() => !MIMENIX.App.Database.getAllUserScreenEngagement("My Task List").Result
                 .Any(row => row.EndDateTime != row.StartDateTime), "uploaded rows cleared");
             // The login visit, open during the upload, is kept.

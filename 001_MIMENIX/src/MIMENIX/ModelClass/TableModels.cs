@@ -46,8 +46,8 @@ namespace MIMENIX.ModelClass
 
         public int VersionID { get; set; }
         /// <summary>
-        /// Parsed with double.Parse by the Android update check, so it must be a plain number in
-        /// the device culture's format or the check quietly reports no update.
+        /// Parsed with Version.Parse by the Android update check, so it must be a dotted version
+        /// such as "1.2.3" or the check quietly reports no update.
         /// </summary>
         public string VersionName { get; set; }
         public string IOSVersionName { get; set; }
