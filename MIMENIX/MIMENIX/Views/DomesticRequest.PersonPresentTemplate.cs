@@ -10,7 +10,7 @@ namespace MIMENIX.Views
     public partial class DomesticRequest : Xamarin.Forms.ContentPage, IDateTimeSelected
     {
 
-        #region Constructor
+        #region Fields
 
         static DateTimeOffset minimumDateTime = new DateTimeOffset(DateTime.Now);
 

@@ -63,7 +63,7 @@ namespace MIMENIX.Views
             GetPermitDetailsData(permit.CreatedByUser);
 
             InitializeComponent();
-            // Each list on the page takes its row layout from the builders in the other pieces.
+            // Each list on the page takes its row layout from a template builder in this class's other files.
             BindableLayout.SetItemTemplate(TBTPhotoList, new DataTemplate(LoadImageItemTemplate));
             BindableLayout.SetItemTemplate(MaterialPhotoList, MaterialImageTemplate());
             BindableLayout.SetItemTemplate(HUBPhotoList, CreateHubImageTemplate());
