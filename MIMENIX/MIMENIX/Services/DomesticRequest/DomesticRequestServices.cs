@@ -90,12 +90,10 @@ namespace MIMENIX.Services.DomesticRequest
                         return false;
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // Network errors, timeouts and JSON parse failures all end here and are
                     // reported as false.
-                    string msg = ex.Message;
-                 
                     return false;
 
                 }
@@ -110,7 +108,7 @@ namespace MIMENIX.Services.DomesticRequest
         /// Uploads one toolbox talk photo as a multipart form part named "files" carrying the
         /// model's file name.
         /// </summary>
-        public async Task<bool> SubmitPermitImage(TBTPhotosModel stream)
+        public async Task<bool> SubmitPermitImage(TBTPhotosModel photo)
         {
             using (var client = CreateUserClient("api/RequestModels/uploadImage"))
             {
@@ -118,35 +116,33 @@ namespace MIMENIX.Services.DomesticRequest
                 {
                     // The photo bytes are wrapped in a new stream; a null Content throws and the
                     // catch returns false.
-                    var content = new StreamContent(new MemoryStream(stream.Content));
+                    var content = new StreamContent(new MemoryStream(photo.Content));
                     content.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data")
                     {
                         Name = "files",
-                        FileName = stream.FileName
+                        FileName = photo.FileName
                     };
 
                     // Sent as raw octet-stream, so the server sees no image type.
                     content.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
 
-                    var client2 = new System.Net.Http.HttpClient();
+                    var form = new MultipartFormDataContent();
+                    form.Add(content);
 
-                    var result = new MultipartFormDataContent();
-                    result.Add(content);
-
-                    HttpResponseMessage Result = await client.PostAsync(client.BaseAddress, result).ConfigureAwait(false);
+                    HttpResponseMessage Result = await client.PostAsync(client.BaseAddress, form).ConfigureAwait(false);
 
                     if (Result.ReasonPhrase.Equals("OK"))
                     {
                         string errmsg = await Result.Content.ReadAsStringAsync();
 
-                        bool s1 = (bool)((JObject)JsonConvert.DeserializeObject(errmsg)).GetValue("isSuccess");
+                        bool isSubmitted = (bool)((JObject)JsonConvert.DeserializeObject(errmsg)).GetValue("isSuccess");
 
 
-                        if (s1 == false)
+                        if (isSubmitted == false)
                         {
                             return false;
                         }
-                        else if (s1 == true)
+                        else if (isSubmitted == true)
                         {
                             return true;
                         }
@@ -173,9 +169,8 @@ namespace MIMENIX.Services.DomesticRequest
                         return false;
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    var msg = ex.Message;
                     return false;
 
                 }
@@ -190,41 +185,39 @@ namespace MIMENIX.Services.DomesticRequest
         /// <summary>
         /// Same upload as SubmitPermitImage for material lifting photos, to the same endpoint.
         /// </summary>
-        public async Task<bool> SubmitMaterialPermitImage(MaterialLiftingPhotosModel stream)
+        public async Task<bool> SubmitMaterialPermitImage(MaterialLiftingPhotosModel photo)
         {
             using (var client = CreateUserClient("api/RequestModels/uploadImage"))
             {
                 try
                 {
-                    var content = new StreamContent(new MemoryStream(stream.Content));
+                    var content = new StreamContent(new MemoryStream(photo.Content));
                     content.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data")
                     {
                         Name = "files",
-                        FileName = stream.FileName
+                        FileName = photo.FileName
                     };
 
                     content.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
 
-                    var client2 = new System.Net.Http.HttpClient();
-
-                    var result = new MultipartFormDataContent();
-                    result.Add(content);
+                    var form = new MultipartFormDataContent();
+                    form.Add(content);
 
 
-                    HttpResponseMessage Result = await client.PostAsync(client.BaseAddress, result).ConfigureAwait(false);
+                    HttpResponseMessage Result = await client.PostAsync(client.BaseAddress, form).ConfigureAwait(false);
 
                     if (Result.ReasonPhrase.Equals("OK"))
                     {
                         string errmsg = await Result.Content.ReadAsStringAsync();
 
-                        bool s1 = (bool)((JObject)JsonConvert.DeserializeObject(errmsg)).GetValue("isSuccess");
+                        bool isSubmitted = (bool)((JObject)JsonConvert.DeserializeObject(errmsg)).GetValue("isSuccess");
 
 
-                        if (s1 == false)
+                        if (isSubmitted == false)
                         {
                             return false;
                         }
-                        else if (s1 == true)
+                        else if (isSubmitted == true)
                         {
                             return true;
                         }
@@ -252,9 +245,8 @@ namespace MIMENIX.Services.DomesticRequest
                         return false;
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    var msg = ex.Message;
                     return false;
 
                 }
@@ -265,41 +257,39 @@ namespace MIMENIX.Services.DomesticRequest
         /// <summary>
         /// Same upload as SubmitPermitImage for hub photos.
         /// </summary>
-        public async Task<bool> SubmitHubPermitImage(HUBPhotosModel stream)
+        public async Task<bool> SubmitHubPermitImage(HUBPhotosModel photo)
         {
             using (var client = CreateUserClient("api/RequestModels/uploadImage"))
             {
                 try
                 {
-                    var content = new StreamContent(new MemoryStream(stream.Content));
+                    var content = new StreamContent(new MemoryStream(photo.Content));
                     content.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data")
                     {
                         Name = "files",
-                        FileName = stream.FileName
+                        FileName = photo.FileName
                     };
 
                     content.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
 
-                    var client2 = new System.Net.Http.HttpClient();
-
-                    var result = new MultipartFormDataContent();
-                    result.Add(content);
+                    var form = new MultipartFormDataContent();
+                    form.Add(content);
 
 
-                    HttpResponseMessage Result = await client.PostAsync(client.BaseAddress, result).ConfigureAwait(false);
+                    HttpResponseMessage Result = await client.PostAsync(client.BaseAddress, form).ConfigureAwait(false);
 
                     if (Result.ReasonPhrase.Equals("OK"))
                     {
                         string errmsg = await Result.Content.ReadAsStringAsync();
 
-                        bool s1 = (bool)((JObject)JsonConvert.DeserializeObject(errmsg)).GetValue("isSuccess");
+                        bool isSubmitted = (bool)((JObject)JsonConvert.DeserializeObject(errmsg)).GetValue("isSuccess");
 
 
-                        if (s1 == false)
+                        if (isSubmitted == false)
                         {
                             return false;
                         }
-                        else if (s1 == true)
+                        else if (isSubmitted == true)
                         {
                             return true;
                         }
@@ -324,9 +314,8 @@ namespace MIMENIX.Services.DomesticRequest
                         return false;
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    var msg = ex.Message;
                     return false;
 
                 }
@@ -337,42 +326,40 @@ namespace MIMENIX.Services.DomesticRequest
         /// <summary>
         /// Same upload as SubmitPermitImage for lockout photos.
         /// </summary>
-        public async Task<bool> SubmitLotoPermitImage(LOTOPhotosModel stream)
+        public async Task<bool> SubmitLotoPermitImage(LOTOPhotosModel photo)
         {
             using (var client = CreateUserClient("api/RequestModels/uploadImage"))
 
             {
                 try
                 {
-                    var content = new StreamContent(new MemoryStream(stream.Content));
+                    var content = new StreamContent(new MemoryStream(photo.Content));
                     content.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data")
                     {
                         Name = "files",
-                        FileName = stream.FileName
+                        FileName = photo.FileName
                     };
 
                     content.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
 
-                    var client2 = new System.Net.Http.HttpClient();
-
-                    var result = new MultipartFormDataContent();
-                    result.Add(content);
+                    var form = new MultipartFormDataContent();
+                    form.Add(content);
 
 
-                    HttpResponseMessage Result = await client.PostAsync(client.BaseAddress, result).ConfigureAwait(false);
+                    HttpResponseMessage Result = await client.PostAsync(client.BaseAddress, form).ConfigureAwait(false);
 
                     if (Result.ReasonPhrase.Equals("OK"))
                     {
                         string errmsg = await Result.Content.ReadAsStringAsync();
 
-                        bool s1 = (bool)((JObject)JsonConvert.DeserializeObject(errmsg)).GetValue("isSuccess");
+                        bool isSubmitted = (bool)((JObject)JsonConvert.DeserializeObject(errmsg)).GetValue("isSuccess");
 
 
-                        if (s1 == false)
+                        if (isSubmitted == false)
                         {
                             return false;
                         }
-                        else if (s1 == true)
+                        else if (isSubmitted == true)
                         {
                             return true;
                         }
@@ -397,9 +384,8 @@ namespace MIMENIX.Services.DomesticRequest
                         return false;
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    var msg = ex.Message;
                     return false;
 
                 }
@@ -457,10 +443,8 @@ namespace MIMENIX.Services.DomesticRequest
                         return false;
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    string msg = ex.Message;
-          
                     return false;
 
                 }
