@@ -591,18 +591,18 @@ namespace MIMENIX.ViewModel
         /// </summary>
         internal async void addHUBDetails(HUBLockEmployeeModel person)
         {
-            List<HUBLockEmployeeModel> personPresentModels = new List<HUBLockEmployeeModel>();
+            List<HUBLockEmployeeModel> hubLockEmployees = new List<HUBLockEmployeeModel>();
             foreach (HUBLockEmployeeModel item in HUBLockEmployeeTypeModel)
             {
-                personPresentModels.Add(item);
+                hubLockEmployees.Add(item);
             }
 
-            List<HUBLockEmployeeModel> person_present = await App.Database.GetSingleHubLockEmployeeTypeAsync(RequestId);
-            if (person_present.Count == 1)
+            List<HUBLockEmployeeModel> storedHubLockEmployees = await App.Database.GetSingleHubLockEmployeeTypeAsync(RequestId);
+            if (storedHubLockEmployees.Count == 1)
             {
                 HUb_Height = 40; // 40 height is per row
             }
-            else if (person_present.Count == 2)
+            else if (storedHubLockEmployees.Count == 2)
             {
                 HUb_Height = 80;
             }
@@ -610,8 +610,8 @@ namespace MIMENIX.ViewModel
             {
                 HUb_Height = 120;
             }
-            personPresentModels.Add(person);
-            HUBLockEmployeeTypeModel = new ObservableCollection<HUBLockEmployeeModel>(personPresentModels);
+            hubLockEmployees.Add(person);
+            HUBLockEmployeeTypeModel = new ObservableCollection<HUBLockEmployeeModel>(hubLockEmployees);
         }
         public bool _TBTHeldNo { get; set; }
         public bool TBTHeldNo
@@ -1064,7 +1064,6 @@ namespace MIMENIX.ViewModel
             Material_Photo_Visible = IsEnable;
             domesticRequestService = new DomesticRequestServices();
             RequestId = RequestID;
-            TBTModel _TBTModel = new TBTModel();
             SubmitCommand = new Command(async () =>
             {
                 await this.SendPermitData("", RequestId, true);
@@ -1083,7 +1082,6 @@ namespace MIMENIX.ViewModel
             {
                 await this.SendPermitData("", RequestId, true);
             });
-            TBTModel _TBTModel = new TBTModel();
             this.GetData(RequestId);
         }
         /// <summary>
@@ -1142,10 +1140,10 @@ namespace MIMENIX.ViewModel
                         // both parts taken from RequestedTime. For example, a stored value of
                         // 2020-03-05 14:07 becomes "05-03-2020 14:07". Running this twice on the
                         // same stored row would need it to parse its own output again.
-                        DateTime DateString = Convert.ToDateTime(PermitData[0].RequestedTime);
-                        string time = DateString.ToString("HH:mm");
-                        DateTime d = Convert.ToDateTime(PermitData[0].RequestedDate);
-                        string day = DateString.ToString("dd-MM-yyyy");
+                        DateTime requestedTime = Convert.ToDateTime(PermitData[0].RequestedTime);
+                        string time = requestedTime.ToString("HH:mm");
+                        DateTime requestedDate = Convert.ToDateTime(PermitData[0].RequestedDate);
+                        string day = requestedTime.ToString("dd-MM-yyyy");
                         PermitData[0].RequestedTime = day + " " + time;
                         if (PermitData[0].hazardDescription != null)
                         {
@@ -1299,15 +1297,15 @@ namespace MIMENIX.ViewModel
                             TBT_Photo_Height = 120;
                             Tbt_photo_Visible = false;
                         }
-                        foreach (TBTPhotosModel person in TbtPhotoData)
+                        foreach (TBTPhotosModel photo in TbtPhotoData)
                         {
                             // A photo with no local path is shown from the server, using the image
                             // base URL followed by its FileName.
-                            if (person.ImagePathName == null)
+                            if (photo.ImagePathName == null)
                             {
-                                person.ImagePathName = GetBaseApi.imgURL + person.FileName;
+                                photo.ImagePathName = GetBaseApi.imgURL + photo.FileName;
                             }
-                            TBTPhotosTypeModel.Add(person);
+                            TBTPhotosTypeModel.Add(photo);
                         }
                     }
                     ////for Material lifting
@@ -1333,13 +1331,13 @@ namespace MIMENIX.ViewModel
                             Material_Height = 120;
                             Material_Photo_Visible = false;
                         }
-                        foreach (MaterialLiftingPhotosModel person in MaterialData)
+                        foreach (MaterialLiftingPhotosModel photo in MaterialData)
                         {
-                            if (person.ImagePathName == null)
+                            if (photo.ImagePathName == null)
                             {
-                                person.ImagePathName = GetBaseApi.imgURL + person.FileName;
+                                photo.ImagePathName = GetBaseApi.imgURL + photo.FileName;
                             }
-                            MaterialPhotosTypeModel.Add(person);
+                            MaterialPhotosTypeModel.Add(photo);
                         }
                     }
                     ////end
@@ -1515,10 +1513,10 @@ namespace MIMENIX.ViewModel
                             WorkDoneTypeModel = WorkDoneData[0];
                             // Both times are parsed as "dd-MM-yyyy HH:mm:ss". If parsing throws,
                             // StartTime and StopTime keep their old values.
-                            DateTime stateTime = DateTime.ParseExact(WorkDoneTypeModel.WTGStartTime, "dd-MM-yyyy HH:mm:ss", CultureInfo.CurrentCulture);
+                            DateTime startTime = DateTime.ParseExact(WorkDoneTypeModel.WTGStartTime, "dd-MM-yyyy HH:mm:ss", CultureInfo.CurrentCulture);
                             DateTime stopTime = DateTime.ParseExact(WorkDoneTypeModel.WTGStopTime, "dd-MM-yyyy HH:mm:ss", CultureInfo.CurrentCulture);
                             StopTime = stopTime;
-                            StartTime = stateTime;
+                            StartTime = startTime;
                             if (PermitData[0].Status.Equals("Work Completed") || PermitData[0].Status.Equals("TBT Completed, Work Started"))
                             {
                                 IsTBTSubmitEnableEditing = true;
@@ -1592,13 +1590,13 @@ namespace MIMENIX.ViewModel
                             LOTO_Height = 120;
                             LOTO_Photo_Visible = false;
                         }
-                        foreach (LOTOPhotosModel tBT in LotoPhotoData)
+                        foreach (LOTOPhotosModel lotoPhoto in LotoPhotoData)
                         {
-                            if (tBT.ImagePathName == null)
+                            if (lotoPhoto.ImagePathName == null)
                             {
-                                tBT.ImagePathName = GetBaseApi.imgURL + tBT.FileName;
+                                lotoPhoto.ImagePathName = GetBaseApi.imgURL + lotoPhoto.FileName;
                             }
-                            LOTOPhotosModelTypeModel.Add(tBT);
+                            LOTOPhotosModelTypeModel.Add(lotoPhoto);
                         }
                     }
                     return null;
@@ -1715,7 +1713,6 @@ namespace MIMENIX.ViewModel
                     List<SubmitMaterialLiftingPhotosModel> submitMaterialLiftingPhotos = new List<SubmitMaterialLiftingPhotosModel>();
                     List<SubmitHUBPhotosModel> submitHUBPhotosModels = new List<SubmitHUBPhotosModel>();
                     List<SubmitLOTOPhotosModel> submitLOTOPhotosModels = new List<SubmitLOTOPhotosModel>();
-                    WorkDoneModel work = new WorkDoneModel();
                     // Remark is sent as instructions only for a final submit. On a section save,
                     // Remark is used only to pick the status step below ("TBT" or "Work").
                     if (IsSubmit == true)
@@ -1742,7 +1739,6 @@ namespace MIMENIX.ViewModel
                     {
                         submit.WorkDoneModel = null;
                     }
-                    int materialCount = 0;
                     if (tbtPhoto.Count > 0)
                     {
                         foreach (TBTPhotosModel result in tbtPhoto)
@@ -1760,13 +1756,11 @@ namespace MIMENIX.ViewModel
                                 }
                                 result.SyncedStatus = true;
                                 await App.Database.UpdateTBTPhotoTypeAsync(result);
-                                SubmitTBTPhotosModel tBT = new SubmitTBTPhotosModel(result.FileName);
-                                submitTBTPhotos.Add(tBT);
+                                submitTBTPhotos.Add(new SubmitTBTPhotosModel(result.FileName));
                             }
                             else
                             {
-                                SubmitTBTPhotosModel tBT = new SubmitTBTPhotosModel(result.FileName);
-                                submitTBTPhotos.Add(tBT);
+                                submitTBTPhotos.Add(new SubmitTBTPhotosModel(result.FileName));
                             }
                         }
                     }
@@ -1781,16 +1775,13 @@ namespace MIMENIX.ViewModel
                                     UserDialogs.Instance.Alert("Material Image Upload Data Failed", "Failed", "OK");
                                     return false;
                                 }
-                                materialCount++;
                                 result.SyncedStatus = true;
                                 await App.Database.UpdateMaterialLiftingPhotosTypeAsync(result);
-                                SubmitMaterialLiftingPhotosModel tBT = new SubmitMaterialLiftingPhotosModel(result.FileName);
-                                submitMaterialLiftingPhotos.Add(tBT);
+                                submitMaterialLiftingPhotos.Add(new SubmitMaterialLiftingPhotosModel(result.FileName));
                             }
                             else
                             {
-                                SubmitMaterialLiftingPhotosModel tBT = new SubmitMaterialLiftingPhotosModel(result.FileName);
-                                submitMaterialLiftingPhotos.Add(tBT);
+                                submitMaterialLiftingPhotos.Add(new SubmitMaterialLiftingPhotosModel(result.FileName));
                             }
                         }
                     }
@@ -1809,13 +1800,11 @@ namespace MIMENIX.ViewModel
                                 }
                                 result.SyncedStatus = true;
                                 await App.Database.UpdateHUBPhotoTypeAsync(result);
-                                SubmitHUBPhotosModel tBT = new SubmitHUBPhotosModel(result.FileName);
-                                submitHUBPhotosModels.Add(tBT);
+                                submitHUBPhotosModels.Add(new SubmitHUBPhotosModel(result.FileName));
                             }
                             else
                             {
-                                SubmitHUBPhotosModel tBT = new SubmitHUBPhotosModel(result.FileName);
-                                submitHUBPhotosModels.Add(tBT);
+                                submitHUBPhotosModels.Add(new SubmitHUBPhotosModel(result.FileName));
                             }
                         }
                     }
@@ -1832,13 +1821,11 @@ namespace MIMENIX.ViewModel
                                 }
                                 result.SyncedStatus = true;
                                 await App.Database.UpdateLOTOPhotoTypeAsync(result);
-                                SubmitLOTOPhotosModel tBT = new SubmitLOTOPhotosModel(result.FileName);
-                                submitLOTOPhotosModels.Add(tBT);
+                                submitLOTOPhotosModels.Add(new SubmitLOTOPhotosModel(result.FileName));
                             }
                             else
                             {
-                                SubmitLOTOPhotosModel tBT = new SubmitLOTOPhotosModel(result.FileName);
-                                submitLOTOPhotosModels.Add(tBT);
+                                submitLOTOPhotosModels.Add(new SubmitLOTOPhotosModel(result.FileName));
                             }
                         }
                     }
@@ -1865,8 +1852,7 @@ namespace MIMENIX.ViewModel
                         UserDialogs.Instance.Alert("Submit Data Failed, Please Try Again", "Server Issue", "OK");
                         return false;
                     }
-                    PermitTypesTable prmit = new PermitTypesTable();
-                    prmit = (await App.Database.GetSinglePermitTypeAsync(PermitRequestID))[0];
+                    PermitTypesTable prmit = (await App.Database.GetSinglePermitTypeAsync(PermitRequestID))[0];
                     // Status moves one step per call. "Permit Issued To Conduct TBT" with Remark
                     // "TBT" becomes "TBT Completed, Work Started". That status with Remark "Work"
                     // becomes "Work Completed". "Work Completed" becomes "Send For Review" only on
@@ -1924,8 +1910,7 @@ namespace MIMENIX.ViewModel
                         UserDialogs.Instance.Alert("Cancel Permit Failed", "Alert", "OK");
                         return false;
                     }
-                    PermitTypesTable prmit = new PermitTypesTable();
-                    prmit = prmitData[0];
+                    PermitTypesTable prmit = prmitData[0];
                     prmit.Status = "Permit Cancelled";
                     await App.Database.UpdatePermitTypeAsync(prmit);
                     UserDialogs.Instance.Alert("Cancel Permit Successfully", "Canceled", "OK");
@@ -1946,7 +1931,6 @@ namespace MIMENIX.ViewModel
         {
             try
             {
-                int tbtCount = 0;
                 using (UserDialogs.Instance.Loading("Uploading TBT Images..."))
                 {
                     if (tbtPhoto.Count > 0)
@@ -1958,7 +1942,6 @@ namespace MIMENIX.ViewModel
                                 UserDialogs.Instance.Alert(" TBT Image Upload Data Failed", "Uploading Isse", "OK");
                                 return;
                             }
-                            tbtCount++;
                         }
                     }
                     return;
@@ -1978,7 +1961,6 @@ namespace MIMENIX.ViewModel
         {
             try
             {
-                int materialCount = 0;
                 using (UserDialogs.Instance.Loading("Please wait..."))
                 {
                     if (materialLiftingsPhoto.Count > 0)
@@ -1990,7 +1972,6 @@ namespace MIMENIX.ViewModel
                                 UserDialogs.Instance.Alert("Material Image Upload Data Failed", "Failed", "OK");
                                 return;
                             }
-                            materialCount++;
                         }
                     }
                     return;
@@ -2057,34 +2038,34 @@ namespace MIMENIX.ViewModel
         public async Task saveMaterialPhotoData(MaterialLiftingPhotosModel material)
         {
             await App.Database.SaveMaterialLiftingPhotosTypeAsync(material);
-            List<MaterialLiftingPhotosModel> tBTPhotos = new List<MaterialLiftingPhotosModel>();
+            List<MaterialLiftingPhotosModel> materialPhotos = new List<MaterialLiftingPhotosModel>();
             foreach (MaterialLiftingPhotosModel item in MaterialPhotosTypeModel)
             {
-                tBTPhotos.Add(item);
+                materialPhotos.Add(item);
             }
-            List<MaterialLiftingPhotosModel> tbt_photo = await App.Database.GetSingleMaterialLiftingPhotosTypeAsync(RequestId);
-            if (tbt_photo.Count == 0)
+            List<MaterialLiftingPhotosModel> material_photo = await App.Database.GetSingleMaterialLiftingPhotosTypeAsync(RequestId);
+            if (material_photo.Count == 0)
             {
                 Material_Height = 0;
                 Material_Photo_Visible = true;
             }
-            if (tbt_photo.Count == 1)
+            if (material_photo.Count == 1)
             {
                 Material_Height = 40;
                 Material_Photo_Visible = true;
             }
-            else if (tbt_photo.Count == 2)
+            else if (material_photo.Count == 2)
             {
                 Material_Height = 80;
                 Material_Photo_Visible = true;
             }
-            else if (tbt_photo.Count > 2)
+            else if (material_photo.Count > 2)
             {
                 Material_Height = 120;
                 Material_Photo_Visible = false;
             }
-            tBTPhotos.Add(material);
-            MaterialPhotosTypeModel = new ObservableCollection<MaterialLiftingPhotosModel>(tBTPhotos);
+            materialPhotos.Add(material);
+            MaterialPhotosTypeModel = new ObservableCollection<MaterialLiftingPhotosModel>(materialPhotos);
         }
         public async Task saveHUBPhotoData(HUBPhotosModel hub)
         {
@@ -2214,10 +2195,10 @@ namespace MIMENIX.ViewModel
         /// </summary>
         public async Task GetHubDataData(int Requestid)
         {
-            List<HUBLockEmployeeModel> person = await App.Database.GetSingleHubLockEmployeeTypeAsync(Requestid);
-            if (person.Count > 0)
+            List<HUBLockEmployeeModel> hubLockEmployees = await App.Database.GetSingleHubLockEmployeeTypeAsync(Requestid);
+            if (hubLockEmployees.Count > 0)
             {
-                foreach (HUBLockEmployeeModel item in person)
+                foreach (HUBLockEmployeeModel item in hubLockEmployees)
                 {
                     HUBLockEmployeeTypeModel.Add(item);
                 }
@@ -2254,10 +2235,10 @@ namespace MIMENIX.ViewModel
 
         public async Task GetIslationData(int Requestid)
         {
-            List<IsolationEquipmentModel> person = await App.Database.GetSingleIsolationTypeAsync(Requestid);
-            if (person.Count > 0)
+            List<IsolationEquipmentModel> isolations = await App.Database.GetSingleIsolationTypeAsync(Requestid);
+            if (isolations.Count > 0)
             {
-                foreach (IsolationEquipmentModel item in person)
+                foreach (IsolationEquipmentModel item in isolations)
                 {
                     IsolationTypeModel.Add(item);
                 }
@@ -2309,114 +2290,114 @@ namespace MIMENIX.ViewModel
         /// <summary>
         /// Same delete, recount and FileName filter as for TBT photos.
         /// </summary>
-        public async Task RemoveMaterialLiftingCaptureImages(MaterialLiftingPhotosModel tbt)
+        public async Task RemoveMaterialLiftingCaptureImages(MaterialLiftingPhotosModel photo)
         {
-            await App.Database.DeleteMaterialLiftingPhotosTypeAsync(tbt);
-            List<MaterialLiftingPhotosModel> tBTPhotos = new List<MaterialLiftingPhotosModel>();
+            await App.Database.DeleteMaterialLiftingPhotosTypeAsync(photo);
+            List<MaterialLiftingPhotosModel> materialPhotos = new List<MaterialLiftingPhotosModel>();
             foreach (MaterialLiftingPhotosModel item in MaterialPhotosTypeModel)
             {
-                if (item.FileName != tbt.FileName)
+                if (item.FileName != photo.FileName)
                 {
-                    tBTPhotos.Add(item);
+                    materialPhotos.Add(item);
                 }
             }
-            List<MaterialLiftingPhotosModel> tbt_photo = await App.Database.GetSingleMaterialLiftingPhotosTypeAsync(RequestId);
-            if (tbt_photo.Count == 0)
+            List<MaterialLiftingPhotosModel> material_photo = await App.Database.GetSingleMaterialLiftingPhotosTypeAsync(RequestId);
+            if (material_photo.Count == 0)
             {
                 Material_Height = 0;
                 Material_Photo_Visible = true;
             }
-            if (tbt_photo.Count == 1)
+            if (material_photo.Count == 1)
             {
                 Material_Height = 40;
                 Material_Photo_Visible = true;
             }
-            else if (tbt_photo.Count == 2)
+            else if (material_photo.Count == 2)
             {
                 Material_Height = 80;
                 Material_Photo_Visible = true;
             }
-            else if (tbt_photo.Count > 2)
+            else if (material_photo.Count > 2)
             {
                 Material_Height = 120;
                 Material_Photo_Visible = false;
             }
-            MaterialPhotosTypeModel = new ObservableCollection<MaterialLiftingPhotosModel>(tBTPhotos);
+            MaterialPhotosTypeModel = new ObservableCollection<MaterialLiftingPhotosModel>(materialPhotos);
         }
 
         /// <summary>
         /// Same delete, recount and FileName filter as for TBT photos.
         /// </summary>
-        public async Task RemoveHubCaptureImages(HUBPhotosModel tbt)
+        public async Task RemoveHubCaptureImages(HUBPhotosModel photo)
         {
-            await App.Database.DeleteHUBPhotoTypeAsync(tbt);
-            List<HUBPhotosModel> tbt_photo = await App.Database.GetSingleHUBPhotoTypeAsync(RequestId);
-            List<HUBPhotosModel> tBTPhotos = new List<HUBPhotosModel>();
-            if (tbt_photo.Count == 0)
+            await App.Database.DeleteHUBPhotoTypeAsync(photo);
+            List<HUBPhotosModel> hub_photo = await App.Database.GetSingleHUBPhotoTypeAsync(RequestId);
+            List<HUBPhotosModel> hUBPhotos = new List<HUBPhotosModel>();
+            if (hub_photo.Count == 0)
             {
                 HUB_Photo_Height = 0;
                 HUB_Photo_Visible = true;
             }
-            if (tbt_photo.Count == 1)
+            if (hub_photo.Count == 1)
             {
                 HUB_Photo_Height = 40;
                 HUB_Photo_Visible = true;
             }
-            else if (tbt_photo.Count == 2)
+            else if (hub_photo.Count == 2)
             {
                 HUB_Photo_Height = 80;
                 HUB_Photo_Visible = true;
             }
-            else if (tbt_photo.Count > 2)
+            else if (hub_photo.Count > 2)
             {
                 HUB_Photo_Height = 120;
                 HUB_Photo_Visible = false;
             }
             foreach (HUBPhotosModel item in HUBPhotosModelTypeModel)
             {
-                if (item.FileName != tbt.FileName)
+                if (item.FileName != photo.FileName)
                 {
-                    tBTPhotos.Add(item);
+                    hUBPhotos.Add(item);
                 }
             }
-            HUBPhotosModelTypeModel = new ObservableCollection<HUBPhotosModel>(tBTPhotos);
+            HUBPhotosModelTypeModel = new ObservableCollection<HUBPhotosModel>(hUBPhotos);
         }
         /// <summary>
         /// Same delete, recount and FileName filter as for TBT photos.
         /// </summary>
-        public async Task RemoveLotoCaptureImages(LOTOPhotosModel tbt)
+        public async Task RemoveLotoCaptureImages(LOTOPhotosModel photo)
         {
-            await App.Database.DeleteLOTOPhotoTypeAsync(tbt);
-            List<LOTOPhotosModel> tbt_photo = await App.Database.GetSingleLOTOPhotoTypeAsync(RequestId);
-            List<LOTOPhotosModel> tBTPhotos = new List<LOTOPhotosModel>();
-            if (tbt_photo.Count == 0)
+            await App.Database.DeleteLOTOPhotoTypeAsync(photo);
+            List<LOTOPhotosModel> loto_photo = await App.Database.GetSingleLOTOPhotoTypeAsync(RequestId);
+            List<LOTOPhotosModel> lOTOPhotos = new List<LOTOPhotosModel>();
+            if (loto_photo.Count == 0)
             {
                 LOTO_Height = 0;
                 LOTO_Photo_Visible = true;
             }
-            if (tbt_photo.Count == 1)
+            if (loto_photo.Count == 1)
             {
                 LOTO_Height = 40;
                 LOTO_Photo_Visible = true;
             }
-            else if (tbt_photo.Count == 2)
+            else if (loto_photo.Count == 2)
             {
                 LOTO_Height = 80;
                 LOTO_Photo_Visible = true;
             }
-            else if (tbt_photo.Count > 2)
+            else if (loto_photo.Count > 2)
             {
                 LOTO_Height = 120;
                 LOTO_Photo_Visible = false;
             }
             foreach (LOTOPhotosModel item in LOTOPhotosModelTypeModel)
             {
-                if (item.FileName != tbt.FileName)
+                if (item.FileName != photo.FileName)
                 {
-                    tBTPhotos.Add(item);
+                    lOTOPhotos.Add(item);
                 }
             }
-            LOTOPhotosModelTypeModel = new ObservableCollection<LOTOPhotosModel>(tBTPhotos);
+            LOTOPhotosModelTypeModel = new ObservableCollection<LOTOPhotosModel>(lOTOPhotos);
         }
 
         /// <summary>
