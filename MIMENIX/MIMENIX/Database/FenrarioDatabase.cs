@@ -127,10 +127,7 @@ namespace MIMENIX.Database
         {
             try
             {
-                DateTime date_1 = DateTime.Now;
-
-                string d1 = date_1.ToString("yyyy-MM-ddTHH:mm:ss");
-                entry.EndDateTime = d1;
+                entry.EndDateTime = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss");
                 // The update is not awaited, so the 1 returned below only means it was started. A
                 // database error does not reach the catch and will not turn the result into 0.
                 this.database.UpdateAsync(entry);

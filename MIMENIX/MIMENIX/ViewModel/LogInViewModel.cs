@@ -207,11 +207,11 @@ namespace MIMENIX.ViewModel
                         GetBaseApi.Token = Tokens.Value;
                         Preferences.Set("Token", Tokens.Value);
                         Preferences.Set("UserLogin", true);
-                        string GetFirebaseToken = Preferences.Get("FirebaseToken", "");
+                        string firebaseToken = Preferences.Get("FirebaseToken", "");
                         // The push token is registered with the platform name "android" on every
                         // device. Its result is ignored, so a failed registration does not block
                         // login.
-                        await new LoginService().GetFirebaseToken(GetFirebaseToken, DevicePlatform.Android.ToString().ToLower());
+                        await new LoginService().GetFirebaseToken(firebaseToken, DevicePlatform.Android.ToString().ToLower());
                         userProfileModel = await new Services.UserProfileDetailsService().UserProfileDataList();
                         // When no profile comes back, login still returns true, but the user
                         // preferences and the engagement upload are skipped.
@@ -248,8 +248,8 @@ namespace MIMENIX.ViewModel
             {
                 string Token = Preferences.Get("FirebaseToken", "");
                 // Only a true response counts as success. An exception also yields false.
-                bool GetToken = await new LoginService().GetFirebaseToken(Token, DevicePlatform.Android.ToString().ToLower());
-                if (GetToken == true)
+                bool tokenSent = await new LoginService().GetFirebaseToken(Token, DevicePlatform.Android.ToString().ToLower());
+                if (tokenSent == true)
                 {
                     Console.WriteLine("Token sent successfully");
                     return true;
@@ -260,9 +260,8 @@ namespace MIMENIX.ViewModel
                     return false;
                 }
             }
-            catch (Exception EX)
+            catch (Exception)
             {
-                var EMSS = EX.Message;
             }
             return false;
         }

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Acr.UserDialogs;
+using MIMENIX.ConstantFile;
 using MIMENIX.ModelClass;
 using MIMENIX.Services.PermitService;
 using MIMENIX_Web.Model;
@@ -241,12 +242,12 @@ namespace MIMENIX.ViewModels
                     }
 
                 }
-                UserDialogs.Instance.Toast("Master Data Synced", TimeSpan.FromSeconds(3));
+                UserDialogs.Instance.Toast(ConstantData.MasterSync, TimeSpan.FromSeconds(3));
 
             }
             catch (Exception ex)
             {
-                UserDialogs.Instance.Toast("Master Data synced Failed : " + ex.Message, TimeSpan.FromSeconds(5));
+                UserDialogs.Instance.Toast(ConstantData.MasterSyncFailed + ex.Message, TimeSpan.FromSeconds(5));
             }
         }
         /// <summary>
@@ -325,12 +326,12 @@ namespace MIMENIX.ViewModels
 
 
                 }
-                UserDialogs.Instance.Toast("Master Data Synced", TimeSpan.FromSeconds(3));
+                UserDialogs.Instance.Toast(ConstantData.MasterSync, TimeSpan.FromSeconds(3));
 
             }
             catch (Exception ex)
             {
-                UserDialogs.Instance.Toast("Master Data synced Failed : " + ex.Message, TimeSpan.FromSeconds(5));
+                UserDialogs.Instance.Toast(ConstantData.MasterSyncFailed + ex.Message, TimeSpan.FromSeconds(5));
             }
         }
         /// <summary>
@@ -368,7 +369,7 @@ namespace MIMENIX.ViewModels
             }
             catch (Exception ex)
             {
-                UserDialogs.Instance.Toast("Master Data synced Failed : " + ex.Message, TimeSpan.FromSeconds(5));
+                UserDialogs.Instance.Toast(ConstantData.MasterSyncFailed + ex.Message, TimeSpan.FromSeconds(5));
             }
         }
         /// <summary>
@@ -439,14 +440,13 @@ namespace MIMENIX.ViewModels
         {
             using (UserDialogs.Instance.Loading("Loading Data", null, null, true, MaskType.None))
             {
-                List<PermitTypesTable> permitTypesCopy = new List<PermitTypesTable>();
-                var _permitTypesCopy = await App.Database.GetPermitTypeAsync();
+                var storedPermits = await App.Database.GetPermitTypeAsync();
                 // Both lists are cleared before refilling so repeated calls do not duplicate rows
                 // in the bound view.
                 permitTypesList.Clear();
                 PermitTypesLogs.Clear();
 
-                foreach (PermitTypesTable record in _permitTypesCopy)
+                foreach (PermitTypesTable record in storedPermits)
                 {
                     PermitTypesLogs.Add(record);
                 }
@@ -465,12 +465,11 @@ namespace MIMENIX.ViewModels
         {
             using (UserDialogs.Instance.Loading("Loading Data", null, null, true, MaskType.None))
             {
-                List<PermitHistory> permitTypesCopy = new List<PermitHistory>();
-                var _permitTypesCopy = await App.Database.GetPermitHistoryAsync();
+                var storedHistory = await App.Database.GetPermitHistoryAsync();
 
                 PermitHistoryLogs.Clear();
 
-                foreach (PermitHistory record in _permitTypesCopy)
+                foreach (PermitHistory record in storedHistory)
                 {
                     PermitHistoryLogs.Add(record);
                 }
@@ -554,7 +553,7 @@ namespace MIMENIX.ViewModels
                     {
                         UserDialogs.Instance.Alert(new AlertConfig
                         {
-                            Message = "Latest version of the App is available, we recommend you to update",
+                            Message = ConstantData.UpdateApp,
                             OkText = "Update",
                             Title = "FENRARIO eMIMENIX Update",
                             OnAction = async () =>

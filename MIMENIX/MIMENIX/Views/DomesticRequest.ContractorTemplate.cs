@@ -23,7 +23,7 @@ namespace MIMENIX.Views
 
 				// Five equal star columns split the width evenly, so each gets a fifth regardless
 				// of text length; long values wrap rather than widen their column.
-				Grid sublist = new Grid()
+				Grid grid = new Grid()
 				{
 					Padding = 0,
 					RowSpacing = 0,
@@ -48,7 +48,7 @@ namespace MIMENIX.Views
 					VerticalOptions = LayoutOptions.Center,
 				};
 				employeeDetailsLabel.SetBinding(Label.TextProperty, "EmployeeDetails");
-				sublist.Children.Add(employeeDetailsLabel, 0, 0);
+				grid.Children.Add(employeeDetailsLabel, 0, 0);
 
 				Label employeeDescriptionLabel = new Label
 				{
@@ -59,7 +59,7 @@ namespace MIMENIX.Views
 					VerticalOptions = LayoutOptions.Center,
 				};
 				employeeDescriptionLabel.SetBinding(Label.TextProperty, "EmployeeDescription");
-				sublist.Children.Add(employeeDescriptionLabel, 1, 0);
+				grid.Children.Add(employeeDescriptionLabel, 1, 0);
 
 				Label agencyNameLabel = new Label
 				{
@@ -70,12 +70,12 @@ namespace MIMENIX.Views
 					VerticalOptions = LayoutOptions.Center,
 				};
 				agencyNameLabel.SetBinding(Label.TextProperty, "AgencyName");
-				sublist.Children.Add(agencyNameLabel, 2, 0);
+				grid.Children.Add(agencyNameLabel, 2, 0);
 
-				var descriptionQueryPressedTapGestureRecognizer = new TapGestureRecognizer();
+				var climbingTap = new TapGestureRecognizer();
 				// Only the climbing value cell opens the entry; the other labels carry no gesture,
 				// so taps on them do nothing.
-				descriptionQueryPressedTapGestureRecognizer.Tapped += OnNonFenrarioPersonPresentItemClick;
+				climbingTap.Tapped += OnNonFenrarioPersonPresentItemClick;
 				Label climbingValueLabel = new Label
 				{
 					Margin = new Thickness(10, 0, 10, 0),
@@ -85,8 +85,8 @@ namespace MIMENIX.Views
 					VerticalOptions = LayoutOptions.Center
 				};
 				climbingValueLabel.SetBinding(Label.TextProperty, "ClimbingValue");
-				climbingValueLabel.GestureRecognizers.Add(descriptionQueryPressedTapGestureRecognizer);
-				sublist.Children.Add(climbingValueLabel, 3, 0);
+				climbingValueLabel.GestureRecognizers.Add(climbingTap);
+				grid.Children.Add(climbingValueLabel, 3, 0);
 
 				StackLayout imageLayout = new StackLayout
 				{
@@ -111,40 +111,40 @@ namespace MIMENIX.Views
 				removeTapGestureRecognizer.Tapped += OnRemovePersonsNon;
 				deleteImage.GestureRecognizers.Add(removeTapGestureRecognizer);
 				imageLayout.Children.Add(deleteImage);
-				sublist.Children.Add(imageLayout, 4, 0);
+				grid.Children.Add(imageLayout, 4, 0);
 
 				// Each cell gets a 1-unit-wide bar pinned to its right edge, drawing the column
 				// dividers; these are added after the content so they sit on top in the same
 				// cells.
-				sublist.Children.Add(new BoxView
+				grid.Children.Add(new BoxView
 				{
 					BackgroundColor = Color.DarkSlateGray,
 					HorizontalOptions = LayoutOptions.EndAndExpand,
 					VerticalOptions = LayoutOptions.FillAndExpand,
 					WidthRequest = 1
 				}, 0, 0);
-				sublist.Children.Add(new BoxView
+				grid.Children.Add(new BoxView
 				{
 					BackgroundColor = Color.DarkSlateGray,
 					HorizontalOptions = LayoutOptions.EndAndExpand,
 					VerticalOptions = LayoutOptions.FillAndExpand,
 					WidthRequest = 1
 				}, 1, 0);
-				sublist.Children.Add(new BoxView
+				grid.Children.Add(new BoxView
 				{
 					BackgroundColor = Color.DarkSlateGray,
 					HorizontalOptions = LayoutOptions.EndAndExpand,
 					VerticalOptions = LayoutOptions.FillAndExpand,
 					WidthRequest = 1
 				}, 2, 0);
-				sublist.Children.Add(new BoxView
+				grid.Children.Add(new BoxView
 				{
 					BackgroundColor = Color.DarkSlateGray,
 					HorizontalOptions = LayoutOptions.EndAndExpand,
 					VerticalOptions = LayoutOptions.FillAndExpand,
 					WidthRequest = 1
 				}, 3, 0);
-				sublist.Children.Add(new BoxView
+				grid.Children.Add(new BoxView
 				{
 					BackgroundColor = Color.DarkSlateGray,
 					HorizontalOptions = LayoutOptions.EndAndExpand,
@@ -152,7 +152,7 @@ namespace MIMENIX.Views
 					WidthRequest = 1
 				}, 4, 0);
 
-				frm.Content = sublist;
+				frm.Content = grid;
 				return frm;
 
 			});

@@ -20,6 +20,7 @@ using TMS_New.Views;
 using System.Threading;
 using MIMENIX_Web.Model;
 using MIMENIX_Web.Models;
+using MIMENIX.ConstantFile;
 
 namespace MIMENIX.Views
 {
@@ -587,7 +588,7 @@ namespace MIMENIX.Views
                     tbt.OtherIssue = tbt_comment.Text;
                     await _vm.saveTbtData(tbt);
                     _vm.IsTBTSubmitEnableEditing = true;
-                    UserDialogs.Instance.Toast("TBT Done status save on local database", TimeSpan.FromSeconds(3));
+                    UserDialogs.Instance.Toast(ConstantData.TBTDoneLocal, TimeSpan.FromSeconds(3));
                 }
                 catch (Exception ex)
                 {
@@ -644,37 +645,34 @@ namespace MIMENIX.Views
                 // local save above is all that happens.
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    var selectedOption = await DisplayAlert("Sync", "Do you want to sync TBT data", "Ok", "Cancel");
-                    if (selectedOption)
+                    if (await DisplayAlert("Sync", "Do you want to sync TBT data", "Ok", "Cancel"))
                     {
                             // The "TBT" tag and the false flag are passed to the view model
                             // unchanged and are used as they stand.
-                            bool state = await _vm.SendPermitData("TBT", Request_ID, false);
-                            if (state)
+                            if (await _vm.SendPermitData("TBT", Request_ID, false))
                             {
-                                PermitTypesTable value = new PermitTypesTable();
                                 // ElementAt(0) throws when there is no permit row for Request_ID;
                                 // the outer catch turns that into the save-issue toast.
-                                value = (await App.Database.GetSinglePermitTypeAsync(Request_ID)).ElementAt(0);
+                                PermitTypesTable permit = (await App.Database.GetSinglePermitTypeAsync(Request_ID)).ElementAt(0);
                                 // A permit already in "Work Completed" state keeps its status, and
                                 // the work-done section is not shown again; the row is still
                                 // written back either way.
-                                if (!value.Status.Equals("Work Completed"))
+                                if (!permit.Status.Equals("Work Completed"))
                                 {
-                                    value.Status = "TBT Completed, Work Started";
+                                    permit.Status = "TBT Completed, Work Started";
                                     _vm.IsWorkDoneDataVisiable = true;
                                 }
-                                await App.Database.UpdatePermitTypeAsync(value);
+                                await App.Database.UpdatePermitTypeAsync(permit);
                             }
                             else
                             {
-                                UserDialogs.Instance.Toast("TBT Done status save on local database", TimeSpan.FromSeconds(3));
+                                UserDialogs.Instance.Toast(ConstantData.TBTDoneLocal, TimeSpan.FromSeconds(3));
                             }
                     }
                 }
                 else
                 {
-                    UserDialogs.Instance.Toast("No Internet Connection Found", TimeSpan.FromSeconds(3));
+                    UserDialogs.Instance.Toast(ConstantData.InternrtConnectionOff, TimeSpan.FromSeconds(3));
                 }
             }
             catch (Exception ex)

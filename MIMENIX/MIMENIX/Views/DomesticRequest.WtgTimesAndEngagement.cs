@@ -90,7 +90,7 @@ namespace MIMENIX.Views
         {
             // Passes the current label text so the dialog can start from the shown value; it
             // reports back through OnStopDateTimeSelected on this page.
-            CustomStopDateTimeDialog customStopDateTimeDialog = new CustomStopDateTimeDialog(this, Work_WTG_Stop_Date.Text.ToString());
+            CustomStopDateTimeDialog customStopDateTimeDialog = new CustomStopDateTimeDialog(this, Work_WTG_Stop_Date.Text);
             // Pushed modally inside its own NavigationPage so the dialog gets a navigation bar;
             // the call is not awaited.
             Navigation.PushModalAsync(new Xamarin.Forms.NavigationPage(customStopDateTimeDialog));
@@ -98,7 +98,7 @@ namespace MIMENIX.Views
 
         private void OnStartWTGAsync(object sender, EventArgs e)
         {
-            CustomStartDateTimeDialog customStartDateTimeDialog = new CustomStartDateTimeDialog(this, Work_WTG_Start_Date.Text.ToString());
+            CustomStartDateTimeDialog customStartDateTimeDialog = new CustomStartDateTimeDialog(this, Work_WTG_Start_Date.Text);
             Navigation.PushModalAsync(new Xamarin.Forms.NavigationPage(customStartDateTimeDialog));
         }
         public void OnStopDateTimeSelected(string dateTime)

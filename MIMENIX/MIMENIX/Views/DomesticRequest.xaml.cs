@@ -5,6 +5,7 @@ using Plugin.Connectivity;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using MIMENIX;
+using MIMENIX.ConstantFile;
 using MIMENIX.custom_view;
 using MIMENIX.ModelClass;
 using MIMENIX.Services;
@@ -189,7 +190,7 @@ namespace MIMENIX.Views
 
                 // Submit is enabled only once the local save has finished without an exception.
                 _vm.IsWorkDoneSubmitEnableEditing = true;
-                UserDialogs.Instance.Toast("Work Done status save on local database", TimeSpan.FromSeconds(3));
+                UserDialogs.Instance.Toast(ConstantData.WorkDoneLocal, TimeSpan.FromSeconds(3));
 
 
 
@@ -336,10 +337,9 @@ namespace MIMENIX.Views
                         // failure, the data stays local and the status is unchanged.
                         if (await _vm.SendPermitData("Work", Request_ID, false))
                         {
-                            PermitTypesTable permit = new PermitTypesTable();
                             // Takes the first permit row for this request. If there is none,
                             // indexing throws, and the catch shows the error as a toast.
-                            permit = (await App.Database.GetSinglePermitTypeAsync(Request_ID))[0];
+                            PermitTypesTable permit = (await App.Database.GetSinglePermitTypeAsync(Request_ID))[0];
                             permit.Status = "Work Completed";
                             await App.Database.UpdatePermitTypeAsync(permit);
 
@@ -357,13 +357,13 @@ namespace MIMENIX.Views
                     }
                     else
                     {
-                        UserDialogs.Instance.Toast("Work Done status save on local database", TimeSpan.FromSeconds(3));
+                        UserDialogs.Instance.Toast(ConstantData.WorkDoneLocal, TimeSpan.FromSeconds(3));
                     }
 
                 }
                 else
                 {
-                    UserDialogs.Instance.Toast("No Internet Connection Found", TimeSpan.FromSeconds(3));
+                    UserDialogs.Instance.Toast(ConstantData.InternrtConnectionOff, TimeSpan.FromSeconds(3));
                 }
             }
             catch (Exception ex)
@@ -385,10 +385,10 @@ namespace MIMENIX.Views
         {
             try
             {
-                TBTPhotosModel tbt = new TBTPhotosModel();
-                List<TBTPhotosModel> imageCount = await App.Database.GetSingleTBTPhotoTypeAsync(Request_ID);
+                TBTPhotosModel photo = new TBTPhotosModel();
+                List<TBTPhotosModel> images = await App.Database.GetSingleTBTPhotoTypeAsync(Request_ID);
 
-                Tbt_Image_Count = imageCount.Count;
+                Tbt_Image_Count = images.Count;
 
                 // The media plugin must be initialised before its support flags are read.
                 await CrossMedia.Current.Initialize();
@@ -427,17 +427,17 @@ namespace MIMENIX.Views
                     stream.CopyTo(ms);
                     imageByte = ms.ToArray();
                 }
-                tbt.RequestID = Request_ID;
-                tbt.ImagePathName = file.Path;
+                photo.RequestID = Request_ID;
+                photo.ImagePathName = file.Path;
                 // The file name pattern is DomainID_RequestID_dd_MM_yyyy_HH_mm_ss.png. Two
                 // captures within the same second produce the same name.
-                tbt.FileName = DomainID + "_" + Request_ID.ToString() + "_" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + ".png";
+                photo.FileName = DomainID + "_" + Request_ID.ToString() + "_" + DateTime.Now.ToString("dd_MM_yyyy_HH_mm_ss") + ".png";
                 // Spaces, hyphens, colons and slashes anywhere in the name, including those that
                 // come from DomainID, become underscores.
-                tbt.FileName = tbt.FileName.Replace(" ", "_").Replace("-", "_").Replace(":", "_").Replace("/","_");
-                tbt.Content = imageByte;
+                photo.FileName = photo.FileName.Replace(" ", "_").Replace("-", "_").Replace(":", "_").Replace("/","_");
+                photo.Content = imageByte;
 
-                _vm.saveTbtPhotoData(tbt);
+                _vm.saveTbtPhotoData(photo);
             }
             catch (Exception ex)
             {
@@ -451,9 +451,9 @@ namespace MIMENIX.Views
             {
                 MIMENIX_Web.Models.MaterialLiftingPhotosModel material = new MIMENIX_Web.Models.MaterialLiftingPhotosModel();
 
-                List<MIMENIX_Web.Models.MaterialLiftingPhotosModel> imageCount = await App.Database.GetSingleMaterialLiftingPhotosTypeAsync(Request_ID);
+                List<MIMENIX_Web.Models.MaterialLiftingPhotosModel> images = await App.Database.GetSingleMaterialLiftingPhotosTypeAsync(Request_ID);
 
-                Material_Image_Count = imageCount.Count;
+                Material_Image_Count = images.Count;
 
                 await CrossMedia.Current.Initialize();
 
@@ -580,7 +580,7 @@ namespace MIMENIX.Views
             {
                 var stringInThisCell = (PersonPresentModel)((Label)sender).BindingContext;
 
-                var data = new PersonPresentDetailPopup(true, _vm.RequestId, stringInThisCell);
+                var popup = new PersonPresentDetailPopup(true, _vm.RequestId, stringInThisCell);
                 // The page is kept in obj before the popup is pushed, so the popup can reach this
                 // page.
                 obj = this;
@@ -588,7 +588,7 @@ namespace MIMENIX.Views
                 // below do nothing.
                 if (stringInThisCell.PersonPresentIndexing > 0)
                 {
-                    await PopupNavigation.PushAsync(data);
+                    await PopupNavigation.PushAsync(popup);
                 }
 
 
@@ -601,11 +601,11 @@ namespace MIMENIX.Views
             {
                 var stringInThisCell = (PersonPresentModel)((Label)sender).BindingContext;
 
-                var data = new PersonPresentNonDetailPopup(true, _vm.RequestId, stringInThisCell);
+                var popup = new PersonPresentNonDetailPopup(true, _vm.RequestId, stringInThisCell);
                 obj = this;
                 if (stringInThisCell.PersonPresentIndexing > 0)
                 {
-                    await PopupNavigation.PushAsync(data);
+                    await PopupNavigation.PushAsync(popup);
                 }
 
 
@@ -618,9 +618,9 @@ namespace MIMENIX.Views
             {
                 HUBPhotosModel hub = new HUBPhotosModel();
 
-                List<HUBPhotosModel> imageCount = await App.Database.GetSingleHUBPhotoTypeAsync(Request_ID);
+                List<HUBPhotosModel> images = await App.Database.GetSingleHUBPhotoTypeAsync(Request_ID);
 
-                Material_Image_Count = imageCount.Count;
+                Material_Image_Count = images.Count;
 
                 await CrossMedia.Current.Initialize();
 
@@ -677,9 +677,9 @@ namespace MIMENIX.Views
             {
                 LOTOPhotosModel loto = new LOTOPhotosModel();
 
-                List<LOTOPhotosModel> imageCount = await App.Database.GetSingleLOTOPhotoTypeAsync(Request_ID);
+                List<LOTOPhotosModel> images = await App.Database.GetSingleLOTOPhotoTypeAsync(Request_ID);
 
-                Material_Image_Count = imageCount.Count;
+                Material_Image_Count = images.Count;
 
                 await CrossMedia.Current.Initialize();
 
@@ -771,10 +771,10 @@ namespace MIMENIX.Views
 
             // The popup is given the stored path of the image, not the byte content held in the
             // record.
-            var data = new ImagePopup(image.ImagePathName, "TBT Photo");
+            var popup = new ImagePopup(image.ImagePathName, "TBT Photo");
             obj = this;
 
-            await PopupNavigation.PushAsync(data);
+            await PopupNavigation.PushAsync(popup);
 
         }
 
@@ -782,29 +782,29 @@ namespace MIMENIX.Views
         {
             var image = (LOTOPhotosModel)((Image)sender).BindingContext;
 
-            var data = new ImagePopup(image.ImagePathName, "Loto Photo");
+            var popup = new ImagePopup(image.ImagePathName, "Loto Photo");
             obj = this;
 
-            await PopupNavigation.PushAsync(data);
+            await PopupNavigation.PushAsync(popup);
         }
 
         private async void ShowMaterialImage(object sender, EventArgs e)
         {
             var image = (MIMENIX_Web.Models.MaterialLiftingPhotosModel)((Image)sender).BindingContext;
 
-            var data = new ImagePopup(image.ImagePathName, "Material Lifting Photo");
+            var popup = new ImagePopup(image.ImagePathName, "Material Lifting Photo");
             obj = this;
 
-            await PopupNavigation.PushAsync(data);
+            await PopupNavigation.PushAsync(popup);
         }
         private async void ShowHubImage(object sender, EventArgs e)
         {
             var image = (HUBPhotosModel)((Image)sender).BindingContext;
 
-            var data = new ImagePopup(image.ImagePathName, "HUB Photo");
+            var popup = new ImagePopup(image.ImagePathName, "HUB Photo");
             obj = this;
 
-            await PopupNavigation.PushAsync(data);
+            await PopupNavigation.PushAsync(popup);
         }
 
 

@@ -60,8 +60,8 @@ namespace MIMENIX.Views
                     // the download then fails.
                     Preferences.Set("Master_Sync", true);
 
-                    PermitTypePageViewModel obj = new PermitTypePageViewModel();
-                    await obj.DownloadMasterData();
+                    PermitTypePageViewModel permitTypePageViewModel = new PermitTypePageViewModel();
+                    await permitTypePageViewModel.DownloadMasterData();
 
                     // Replacing MainPage drops this page from navigation, so back cannot return to
                     // sign-in.

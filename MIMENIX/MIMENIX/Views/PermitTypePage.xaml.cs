@@ -30,23 +30,23 @@ namespace MIMENIX.Views {
             // Falls back to 0 when no UserID is stored, so CreatedBy must also be 0 to count as
             // the creator.
             int UserID = Preferences.Get("UserID", 0);
-            PermitTypesTable CPT = e.Item as PermitTypesTable;
+            PermitTypesTable permit = e.Item as PermitTypesTable;
             // The item is cast with "as", so an item of another type gives null and throws here.
-            if (CPT.CreatedBy == UserID) {
+            if (permit.CreatedBy == UserID) {
 
                 // Status strings must match the server text exactly, including case.
-                if (CPT.Status.Equals("Permit Issued To Conduct TBT")
+                if (permit.Status.Equals("Permit Issued To Conduct TBT")
                     ||
-                    CPT.Status.Equals("TBT Completed, Work Started")
+                    permit.Status.Equals("TBT Completed, Work Started")
                     ||
-                    CPT.Status.Equals("Work Completed")
+                    permit.Status.Equals("Work Completed")
                     ) {
 
                     SubmitBtn = true;
                 }
             }
 
-            Navigation.PushAsync(new DomesticRequest(CPT, SubmitBtn));
+            Navigation.PushAsync(new DomesticRequest(permit, SubmitBtn));
         }
 
         protected async override void OnAppearing() {
