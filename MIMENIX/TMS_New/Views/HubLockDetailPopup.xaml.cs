@@ -46,25 +46,25 @@ namespace TMS_New.Views
         {
             // This local view model is not the one bound in the constructor; saving goes through
             // this instance.
-            DomesticRequestViewModel _vm = new DomesticRequestViewModel();
-            HUBLockEmployeeModel _obj = new HUBLockEmployeeModel();
-            _obj.RequestID = Requestid;
-            _obj.EmployeeDetails = HubEmployeName.Text;
-            _obj.Description = HubEmployeDescription.Text;
-            _obj.CreatedOn = DateTime.Now;
+            DomesticRequestViewModel viewModel = new DomesticRequestViewModel();
+            HUBLockEmployeeModel hubLockEmployee = new HUBLockEmployeeModel();
+            hubLockEmployee.RequestID = Requestid;
+            hubLockEmployee.EmployeeDetails = HubEmployeName.Text;
+            hubLockEmployee.Description = HubEmployeDescription.Text;
+            hubLockEmployee.CreatedOn = DateTime.Now;
 
             // Only null or empty text is rejected; whitespace-only input passes. Name is checked
             // first, so at most one alert shows per tap.
-            if (_obj.EmployeeDetails == null || _obj.EmployeeDetails.Equals(""))
+            if (hubLockEmployee.EmployeeDetails == null || hubLockEmployee.EmployeeDetails.Equals(""))
                 UserDialogs.Instance.Alert("Employee Name can't be null", "Alert", "OK");
-            else if (_obj.Description == null || _obj.Description.Equals(""))
+            else if (hubLockEmployee.Description == null || hubLockEmployee.Description.Equals(""))
                 UserDialogs.Instance.Alert("Description can't be null", "Alert", "OK");
            else
             {
                 // Save completes before the open request page is updated and the popup closes; if
                 // it throws, the popup stays open.
-                await _vm.saveHubData(_obj);
-                DomesticRequest.obj.updateHUBDetails(_obj);
+                await viewModel.saveHubData(hubLockEmployee);
+                DomesticRequest.obj.updateHUBDetails(hubLockEmployee);
                 await PopupNavigation.Instance.PopAsync();
             }
         }

@@ -313,7 +313,7 @@ namespace TMS_New.Views
                         // EmployeeDetails.
                         if (user.MenuName != "Not found!")
                         {
-                            string searchString = user.MenuName.Split('-')[0].ToString();
+                            string searchString = user.MenuName.Split('-')[0];
                             list.Add(searchString);
                         }
                     }

@@ -70,8 +70,7 @@ namespace TMS_New.Views
         {
             isInsertData = true;
             Requestid = RequestID;
-            person = new PersonPresentModel();
-            person = personPresent ?? person;
+            person = personPresent ?? new PersonPresentModel();
             InitializeComponent();
             BindingContext = _vm = new DomesticRequestViewModel(this);
 

@@ -36,7 +36,6 @@ namespace TMS_New.Views
 
         public void myFromPickerSelectedIndexChanged(object sender, EventArgs e)
         {
-            var picker = fromPlacePicker.SelectedIndex;
 
         }
 
@@ -47,7 +46,6 @@ namespace TMS_New.Views
         /// <param name="e">E.</param>
         public void placeToPickerSelectedIndexChanged(object sender, EventArgs e)
         {
-            var picker = toPlacePicker.SelectedIndex;
 
         }
 
@@ -70,7 +68,6 @@ namespace TMS_New.Views
 
         void onToPlaceTextChanged(object sender, TextChangedEventArgs e)
         {
-            var text = toPlaceSearchTxt.Text;
             if (string.IsNullOrEmpty(e.NewTextValue))
             {
 
