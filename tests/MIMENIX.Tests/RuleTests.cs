@@ -14,7 +14,7 @@ using Xunit;
 
 namespace MIMENIX.Tests
 {
-    /// <summary>The checks and steps the jobs rest on.</summary>
+    /// <summary>The checks and status steps that sign-in and the permit pages rest on.</summary>
     public class RuleTests : AppTest
     {
         [Fact]
