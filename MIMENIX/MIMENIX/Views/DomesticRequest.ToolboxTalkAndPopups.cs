@@ -64,7 +64,8 @@ namespace MIMENIX.Views
             GetPermitDetailsData(permit.CreatedByUser);
 
             InitializeComponent();
-            // Each list on the page takes its row layout from a template builder in this class's other files.
+            // Each list on the page takes its row layout from a template builder in another file
+            // of this class.
             BindableLayout.SetItemTemplate(TBTPhotoList, new DataTemplate(LoadImageItemTemplate));
             BindableLayout.SetItemTemplate(MaterialPhotoList, MaterialImageTemplate());
             BindableLayout.SetItemTemplate(HUBPhotoList, CreateHubImageTemplate());
